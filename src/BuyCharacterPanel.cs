@@ -1,0 +1,142 @@
+using UnityEngine;
+using TMPro;
+
+
+public class BuyCharacterPanel : MonoBehaviour
+{
+	public GameController gameRoot;
+	public Camera viewCamera;
+
+	PlayerController currentChar;
+	PlayerController currentChar2;
+
+	public TextMeshProUGUI characterNameText;
+	public TextMeshProUGUI costText;
+
+    public TextMeshProUGUI line1;
+    public TextMeshProUGUI line2;
+    public TextMeshProUGUI line3;
+
+	string currentCharacter;
+
+    PluginInterface.AVIAP currentCharacterIAP;
+    
+	void Start () 
+	{
+	}
+
+	public void BuyBtn_OnClick()
+	{
+        PluginInterface.BillingInstance.RequestPurchase(currentCharacterIAP);	
+	}
+
+    void OnEnable()
+    {
+        PluginInterface.GoogleAnalyticsInstance.LogPageView("Game Over buy Character Panel");
+    }
+
+	float time = 0;
+
+    public void SetUp()
+    {
+        if (currentChar != null)
+        {
+            Destroy(currentChar.gameObject);
+            currentChar = null;
+        }
+        if (currentChar2 != null)
+        {
+            Destroy(currentChar2.gameObject);
+            currentChar2 = null;
+        }
+        
+        PlayerController pc = gameRoot.GetCharacterPrefabForId(GameData.TrialCharacter);
+
+        if (!GameData.InTrial)
+        {
+            System.Collections.Generic.List<PlayerController> PossChars = new System.Collections.Generic.List<PlayerController>();
+            PlayerController[] setOfChars = gameRoot.GetCharacterPrefabs();
+            for (int i = 1; i < setOfChars.Length; i++)
+            {
+                if (!SaveData.CharacterUnlocked(setOfChars[i].unlockReferenceName))
+                {
+                    PossChars.Add(setOfChars[i]);
+                }
+            }
+
+            pc = PossChars[Random.Range(0, PossChars.Count)];
+        }
+        
+        currentCharacter = pc.unlockReferenceName;
+        currentCharacterIAP = pc.IAPDetails;
+
+        GameData.TrialCharacter = pc.unlockReferenceName;
+
+        PlayerController temp = (PlayerController)Instantiate(pc);
+        temp.material.shader = Shader.Find("TorriRo/Mobile/DiffuseTint");
+
+        temp.transform.parent = viewCamera.transform;
+        temp.transform.localPosition = new Vector3(0, -1.2f, 5);
+        temp.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+
+        temp.transform.Rotate(17, 180, 0);
+        SetLayerRecursively(temp.gameObject, 19);
+
+        time = 0;
+        currentChar = temp;
+
+        characterNameText.text = temp.characterName;
+
+        if (temp.alsoUnlocks.Length > 0)
+        {
+            temp.transform.Translate(1, 0, 0);
+            currentChar2 = (PlayerController)Instantiate(temp.alsoUnlocks[0]);
+            currentChar2.material.shader = Shader.Find("TorriRo/Mobile/DiffuseTint");
+            currentChar2.transform.parent = viewCamera.transform;
+            currentChar2.transform.localPosition = new Vector3(2, -1.2f, 7);
+            currentChar2.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+
+            currentChar2.transform.Rotate(17, 180, 0);
+            SetLayerRecursively(currentChar2.gameObject, 19);
+        }
+
+        line1.text = string.Empty;
+        line2.text = string.Empty;
+        line3.text = string.Empty;
+        if (temp.characterSelectLines.Length > 0)
+        {
+            line1.text = temp.characterSelectLines[0];
+        }
+        if (temp.characterSelectLines.Length > 1)
+        {
+            line2.text = temp.characterSelectLines[1];
+        }
+        if (temp.characterSelectLines.Length > 2)
+        {
+            line3.text = temp.characterSelectLines[2];
+        }
+
+        costText.text = currentCharacterIAP.price;
+        if (temp.alsoUnlocks.Length > 0)
+        {
+            characterNameText.text = temp.characterName + " & " + temp.alsoUnlocks[0].characterName;
+        }
+    }
+
+	void Update () 
+	{
+		time += Time.deltaTime * 2;
+		
+		currentChar.transform.Rotate(0, Mathf.Cos(time) / 3, 0);
+	}
+	
+	void SetLayerRecursively(GameObject obj, int newLayer)
+	{
+	   obj.layer = newLayer;
+	 
+	   foreach (Transform child in obj.transform)
+	   {
+	      SetLayerRecursively(child.gameObject, newLayer);
+	   }
+	}
+}

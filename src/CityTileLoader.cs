@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CityTileLoader : TileLoader
+{
+    protected override string GetJSONFILE()
+    {
+        return "JSON/LevelDataCity";   
+    }
+}

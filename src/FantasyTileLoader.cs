@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FantasyTileLoader : TileLoader
+{
+    protected override string GetJSONFILE()
+    {
+        return "JSON/LevelDataFantasy";   
+    }
+}

@@ -1,0 +1,11 @@
+using AVSettingsData;
+using UnityEngine;
+
+public class IOSShifter : MonoBehaviour
+{
+    public GameObject[] disableOnIOS;
+
+	void Start()
+    {
+	}
+}

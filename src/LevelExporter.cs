@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System.Text;
+
+public class LevelExporter : MonoBehaviour
+{
+    public List<TilePrefab> tiles;
+
+    public const int MAX_PER_FILE = 50;
+    private void Start()
+    {
+        for(int x = 0;x < tiles.Count;x += MAX_PER_FILE)
+        {
+            StringBuilder _s = new StringBuilder();
+            _s.Append("{");
+                _s.Append("\"Tiles\":[");
+            for (int i = x; i < tiles.Count && i < x + MAX_PER_FILE; i++)
+            {
+                tiles[i].gameObject.SetActive(true);
+
+                if(i != x)
+                {
+                    _s.Append(",");
+                }
+                _s.Append(tiles[i].GetJson());
+            }
+            _s.Append("]");
+            _s.Append("}");
+
+            Debug.Log(_s.ToString());
+            AVFile.WriteAllText("Assets/Resources/JSON/LevelData.json", _s.ToString());
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class NeeNaaw : MonoBehaviour
+{
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

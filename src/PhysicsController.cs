@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PhysicsController : MonoBehaviour
+{
+    private void Update()
+    {
+        Physics.Simulate(Time.fixedDeltaTime);
+    }
+}

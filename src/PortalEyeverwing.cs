@@ -1,0 +1,4 @@
+public class PortalEyeverwing : Portal
+{
+    public override string TargetScene { get { return "Eyeverwing"; } }
+}

@@ -1,0 +1,4 @@
+public class PortalFlappyDemon : Portal
+{
+    public override string TargetScene { get { return "FlappyDemon"; } }
+}

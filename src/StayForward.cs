@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class StayForward : MonoBehaviour
+{
+    private void Update()
+    {
+        transform.rotation= Quaternion.identity;   
+    }
+}

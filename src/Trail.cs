@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Trail
+{
+	public Trail(Transform parent, Material material, float decayTime, int roughness, bool softSourceEdges, float wid = 0.1f, float length = 50f, float xOffset = 0f)
+	{
+		this.MaxTrailLength = length;
+		this.softSource = softSourceEdges;
+		this.maxRough = roughness;
+		this.rough = 0;
+		this.decay = decayTime;
+		this.par = parent;
+		this.width = wid;
+		this.m = material;
+		this.trail = new GameObject("Trail");
+		this.filter = (this.trail.AddComponent(typeof(MeshFilter)) as MeshFilter);
+		this.render = (this.trail.AddComponent(typeof(MeshRenderer)) as MeshRenderer);
+		this.mesh = new Mesh();
+		this.render.material = this.m;
+		this.filter.mesh = this.mesh;
+		this.trail.transform.localPosition = new Vector3(xOffset, 0f, 0f);
+	}
+
+	public bool Dead
+	{
+		get
+		{
+			return this.dead;
+		}
+		set
+		{
+			this.dead = true;
+			UnityEngine.Object.Destroy(this.trail);
+		}
+	}
+
+	public void Finish()
+	{
+		this.finished = true;
+	}
+
+	public bool Finished
+	{
+		get
+		{
+			return this.finished;
+		}
+	}
+
+	public void Update()
+	{
+		if (this.verts.Count > this.MaxTrailLength && !this.finished)
+		{
+			this.finished = true;
+			return;
+		}
+		if (!this.finished)
+		{
+			if (this.rough > 0)
+			{
+				this.rough--;
+			}
+			else
+			{
+				if (this.prevPos == Vector3.zero)
+				{
+					this.prevPos = this.par.position;
+				}
+				this.rough = this.maxRough;
+				bool flag = this.verts.Count % 4 != 0;
+				this.verts.AddLast(this.prevPos + (float)((!flag) ? 1 : -1) * this.par.right * this.width / 2f);
+				this.verts.AddLast(this.prevPos + (float)((!flag) ? -1 : 1) * this.par.right * this.width / 2f);
+				this.verts.AddLast(this.par.position + (float)((!flag) ? -1 : 1) * this.par.right * this.width / 2f);
+				this.verts.AddLast(this.par.position + (float)((!flag) ? 1 : -1) * this.par.right * this.width / 2f);
+				this.prevPos = this.par.position;
+				if (this.softSource)
+				{
+					if (this.cols.Count >= 4)
+					{
+						this.cols.Last.Value = Color.white;
+						this.cols.Last.Previous.Value = Color.white;
+					}
+					this.cols.AddLast(Color.clear);
+					this.cols.AddLast(Color.clear);
+				}
+				else if (this.cols.Count >= 20)
+				{
+					this.cols.AddLast(Color.white);
+					this.cols.AddLast(Color.white);
+				}
+				else
+				{
+					this.cols.AddLast(Color.clear);
+					this.cols.AddLast(Color.clear);
+				}
+				if (!flag)
+				{
+					this.uvs.AddLast(new Vector2(1f, 0f));
+					this.uvs.AddLast(new Vector2(0f, 0f));
+					this.uvs.AddLast(new Vector2(0f, 1f));
+					this.uvs.AddLast(new Vector2(1f, 1f));
+				}
+				else
+				{
+					this.uvs.AddLast(new Vector2(0f, 1f));
+					this.uvs.AddLast(new Vector2(1f, 1f));
+					this.uvs.AddLast(new Vector2(1f, 0f));
+					this.uvs.AddLast(new Vector2(0f, 0f));
+				}
+				if (this.verts.Count < 4)
+				{
+					return;
+				}
+				int num = this.verts.Count;
+				this.tris.AddLast(num - 4);
+				this.tris.AddLast(num - 3);
+				this.tris.AddLast(num - 2);
+				this.tris.AddLast(num - 4);
+				this.tris.AddLast(num - 2);
+				this.tris.AddLast(num - 1);
+				Vector3[] array = new Vector3[num];
+				Vector2[] array2 = new Vector2[num];
+				int[] array3 = new int[this.tris.Count];
+				this.verts.CopyTo(array, 0);
+				this.uvs.CopyTo(array2, 0);
+				this.tris.CopyTo(array3, 0);
+				this.mesh.vertices = array;
+				this.mesh.triangles = array3;
+				this.mesh.uv = array2;
+				this.mesh.RecalculateBounds();
+			}
+		}
+		int count = this.cols.Count;
+		if (count == 0)
+		{
+			return;
+		}
+		bool flag2 = false;
+		LinkedListNode<Color> linkedListNode = this.cols.First;
+		do
+		{
+			if (linkedListNode.Value.a > 0f)
+			{
+				Color value = linkedListNode.Value;
+				flag2 = true;
+				value.a -= Mathf.Min(Time.deltaTime / this.decay, value.a);
+				linkedListNode.Value = value;
+			}
+			linkedListNode = linkedListNode.Next;
+		}
+		while (linkedListNode != null);
+		if (!flag2 && this.finished)
+		{
+			this.Dead = true;
+		}
+		else
+		{
+			Color[] array4 = new Color[this.mesh.vertices.Length];
+			float num2 = 1f;
+			for (int i = array4.Length - 1; i >= 0; i--)
+			{
+				num2 -= 0.005f;
+				array4[i] = new Color(1f, 1f, 1f, num2);
+			}
+			this.mesh.colors = array4;
+		}
+	}
+
+	public float MaxTrailLength = 50f;
+
+	private LinkedList<Vector3> verts = new LinkedList<Vector3>();
+
+	private LinkedList<Vector2> uvs = new LinkedList<Vector2>();
+
+	private LinkedList<int> tris = new LinkedList<int>();
+
+	private LinkedList<Color> cols = new LinkedList<Color>();
+
+	private Vector3 prevPos;
+
+	private float width;
+
+	private float decay;
+
+	private Material m;
+
+	private int rough;
+
+	private int maxRough;
+
+	private bool softSource;
+
+	private Transform par;
+
+	private GameObject trail;
+
+	private MeshFilter filter;
+
+	private MeshRenderer render;
+
+	private Mesh mesh;
+
+	public bool finished;
+
+	private bool dead;
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class UFOController : MonoBehaviour
+{
+	private void Update()
+	{
+		if (GameData.playerHealth <= 0f)
+		{
+			this.beam.SetActive(false);
+			base.enabled = false;
+			this.physicsBody.angularVelocity = new Vector3(0f, 180000f, 0f);
+			Debug.Log("set angle velocity");
+		}
+		else
+		{
+			base.transform.localRotation = Quaternion.Euler(0f, -base.transform.parent.localEulerAngles.y, 0f);
+			float num = Mathf.Cos(-0.017453292f * base.transform.parent.localEulerAngles.y) * 20f;
+			float num2 = Mathf.Sin(-0.017453292f * base.transform.parent.localEulerAngles.y) * 20f;
+			this.tilter.transform.localRotation = Quaternion.Euler(num, 0f, num2);
+			if (GameData.inRampage)
+			{
+				this.saucer.transform.Rotate(0f, Time.deltaTime * 360f, 0f);
+			}
+			else
+			{
+				this.saucer.transform.Rotate(0f, Time.deltaTime * 180f, 0f);
+			}
+			this.beam.transform.localRotation = Quaternion.Euler(-num, 0f, -num2);
+		}
+	}
+
+	public GameObject beam;
+
+	public GameObject saucer;
+
+	public GameObject tilter;
+
+	public Rigidbody physicsBody;
+}
