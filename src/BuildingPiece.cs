@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using REUtility;
+using static REUtility;
 using System.Text;
 
 public class BuildingPiece : MonoBehaviour

@@ -1,5 +1,5 @@
 using System.Text;
-using REUtility;
+using static REUtility;
 using UnityEngine;
 
 public class GroundPiece : MonoBehaviour

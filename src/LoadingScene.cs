@@ -1,5 +1,5 @@
 using AVSettingsData;
-using PluginInterface;
+using static PluginInterface;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;

@@ -507,7 +507,7 @@ public class PluginInterface
                 PluginInterface.AdmobInstance.SetApplicationID(PluginInterface.GetKey("AdMob/AndroidApplicationKey"));
         }
 
-        public virtual void LogEvent(string category, string action, string opt_label, long opt_value)
+        public virtual void LogEvent(string category, string action, string opt_label, long opt_value = 0)
         {
         }
 
