@@ -79,6 +79,13 @@ namespace UnityEngine
 			Application.quitRequested = false;
 		}
 
+		// A message to every active script, as the player sends OnApplicationPause to all.
+		public static void SendToAll(string message, object arg)
+		{
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (!mb.destroyed && mb.isActiveAndEnabled) Call(mb, message, arg);
+		}
+
 		public static void LoadFirstScene(string name) => SceneManager.LoadScene(name);
 
 		public static void Run(float seconds)

@@ -81,7 +81,23 @@ namespace UnityEditor.Events
 
 namespace UnityEngine.EventSystems
 {
-	public class PointerEventData { public Vector2 position; }
+	public class BaseEventData { }
+	public class PointerEventData : BaseEventData { public Vector2 position; }
+	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+
+	// Calls its entries' callbacks when the pointer goes down or up on its object.
+	public class EventTrigger : MonoBehaviour
+	{
+		[Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
+		[Serializable]
+		public class Entry
+		{
+			public EventTriggerType eventID;
+			public TriggerEvent callback = new TriggerEvent();
+		}
+		public List<Entry> triggers = new List<Entry>();
+	}
+
 	public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }

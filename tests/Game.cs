@@ -1,0 +1,44 @@
+// What every test starts from: a fresh engine and data folder, the game's scenes built by the
+// host's own builders, and the host's commands to play them.
+using System;
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Game : IDisposable
+{
+	protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	protected Player player;
+
+	protected Game() { Debug.Quiet = true; }
+
+	// Starts the host as a player would, on the given first scene.
+	protected Player Start(string scene = "LoadingScene", bool amazon = false) => player = Player.Start(data, amazon, scene);
+
+	// A restart of the host on the same data folder.
+	protected Player Restart(string scene = "LoadingScene") => Start(scene);
+
+	protected string Do(string command) => player.Execute(command);
+
+	// The text of the active object with this name, or null.
+	protected static string TextOf(string name)
+	{
+		Component c = UnityEngine.Object.FindObjectsOfType<Component>().FirstOrDefault(x => x.name == name && (x is Text || x is TMP_Text));
+		return c is Text t ? t.text : (c as TMP_Text)?.text;
+	}
+
+	protected static bool Shows(string name) => GameObject.Find(name) != null;
+
+	public void Dispose()
+	{
+		Exception[] errors = Engine.Exceptions.ToArray();
+		Engine.Reset();
+		if (Directory.Exists(data)) Directory.Delete(data, true);
+		Assert.Empty(errors);
+	}
+}
