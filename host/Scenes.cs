@@ -8,10 +8,13 @@ public static class Scenes
 	public static void Register(bool amazon)
 	{
 		GameData.CompileForAmazon = amazon;
+		// The project's physics settings: the game steps the physics itself.
+		Physics.autoSimulation = false;
 		// The project's script execution order: these start before the rest.
 		Engine.ExecutionOrder.AddRange(new[] { typeof(FXManager), typeof(AudioManager), typeof(GameController) });
 		Engine.RegisterScene("LoadingScene", BuildLoadingScene);
 		Engine.RegisterScene(amazon ? "GameSceneAmazonOld" : "GameScene", () => GameScene.Build(amazon));
+		Engine.RegisterScene("LevelExport", LevelExportScene.Build);
 	}
 
 	private static void BuildLoadingScene()

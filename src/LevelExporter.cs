@@ -30,7 +30,7 @@ public class LevelExporter : MonoBehaviour
             _s.Append("}");
 
             Debug.Log(_s.ToString());
-            AVFile.WriteAllText("Assets/Resources/JSON/LevelData.json", _s.ToString());
+            AVFile.WriteAllText("Assets/Resources/JSON/LevelDataCity.json", _s.ToString());
         }
     }
 }

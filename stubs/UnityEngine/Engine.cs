@@ -52,9 +52,14 @@ namespace UnityEngine
 		// Clears every object, scene, timer, key and saved-data cache, as a fresh start of the player.
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+			foreach (GameObject go in objects.ToArray())
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear();
 			behaviours.Clear();
+			byType.Clear();
 			animators.Clear();
 			pendingAwake.Clear();
 			coroutines.Clear();
@@ -139,8 +144,19 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> LiveObjects() => objects.Where(g => !g.destroyed && g.sceneValue.IsValid());
 
+		// Every component by its exact type, so that finding objects and physics queries need not
+		// walk the whole scene.
+		private static readonly Dictionary<Type, List<Component>> byType = new Dictionary<Type, List<Component>>();
+
+		internal static void Track(Component c)
+		{
+			if (!byType.TryGetValue(c.GetType(), out List<Component> list)) byType[c.GetType()] = list = new List<Component>();
+			list.Add(c);
+		}
+
 		internal static IEnumerable<Component> LiveComponents(Type type) =>
-			LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c));
+			byType.Where(kv => type.IsAssignableFrom(kv.Key)).SelectMany(kv => kv.Value)
+				.Where(c => !c.destroyed && c.gameObject.activeInHierarchy);
 
 		private static int Order(Component c)
 		{
@@ -151,6 +167,7 @@ namespace UnityEngine
 
 		internal static void ComponentAdded(Component c)
 		{
+			Track(c);
 			if (c is Animator a) animators.Add(a);
 			if (c is MonoBehaviour mb)
 			{
@@ -320,6 +337,7 @@ namespace UnityEngine
 			Sleep(c);
 			if (c.awoken) Send(c, "OnDestroy");
 			c.destroyed = true;
+			byType[c.GetType()].Remove(c);
 			if (c is MonoBehaviour mb)
 			{
 				StopCoroutines(mb);

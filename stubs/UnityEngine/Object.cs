@@ -78,6 +78,7 @@ namespace UnityEngine
 			this.components.Add(t);
 			sceneValue = Engine.SceneForNewObjects;
 			Engine.Register(this);
+			Engine.Track(t);
 			foreach (Type c in components)
 				if (c != typeof(RectTransform) && c != typeof(Transform)) AddComponent(c);
 		}
