@@ -6,5 +6,6 @@ public static class GameScene
 	{
 		GameWorld world = GameWorld.Build(amazon);
 		GameUi.Build(world, amazon);
+		GamePortals.Build(world);
 	}
 }

@@ -15,6 +15,8 @@ public static class Scenes
 		Engine.RegisterScene("LoadingScene", BuildLoadingScene);
 		Engine.RegisterScene(amazon ? "GameSceneAmazonOld" : "GameScene", () => GameScene.Build(amazon));
 		Engine.RegisterScene("LevelExport", LevelExportScene.Build);
+		Engine.RegisterScene("FlappyDemon", FlappyDemonScene.Build);
+		Engine.RegisterScene("Eyeverwing", EyeverwingScene.Build);
 	}
 
 	private static void BuildLoadingScene()

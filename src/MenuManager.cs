@@ -311,6 +311,7 @@ public class MenuManager : MonoBehaviour
 
     public void PauseHome()
     {
+        GameData.IsPaused = false;
         ResumeAniations();
         RestartGame();
     }
@@ -382,7 +383,7 @@ public class MenuManager : MonoBehaviour
         currentMenu.MyDisable();
         currentMenu.gameObject.SetActive(false);
         currentMenu = pauseScreen;
-        hud.MyEnable();
+        currentMenu.MyEnable();
         currentMenu.gameObject.SetActive(true);
     }
 

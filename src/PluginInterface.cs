@@ -1172,7 +1172,7 @@ public class PluginInterface
                     }
                     else
                     {
-                        product.onPurchase();
+                        product.Purchase();
                         Debug.Log("AV IAP ONPURCHASE: " + purchase.Sku);
                     }
                 }

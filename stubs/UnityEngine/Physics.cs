@@ -22,12 +22,13 @@ namespace UnityEngine
 			get
 			{
 				Bounds local = LocalBox;
-				Vector3 c = transform.TransformPoint(local.center);
-				Bounds b = new Bounds(c, Vector3.zero);
-				Vector3 e = local.extents;
-				for (int i = 0; i < 8; i++)
-					b.Encapsulate(transform.TransformPoint(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-				return b;
+				// The world box around the transformed local box: its centre, and its extents summed
+				// from the three transformed half-axes.
+				Vector3 scale = transform.lossyScale, e = Vector3.Scale(scale, local.extents);
+				Quaternion rotation = transform.rotation;
+				Vector3 x = rotation * new Vector3(e.x, 0f, 0f), y = rotation * new Vector3(0f, e.y, 0f), z = rotation * new Vector3(0f, 0f, e.z);
+				Vector3 extents = new Vector3(Mathf.Abs(x.x) + Mathf.Abs(y.x) + Mathf.Abs(z.x), Mathf.Abs(x.y) + Mathf.Abs(y.y) + Mathf.Abs(z.y), Mathf.Abs(x.z) + Mathf.Abs(y.z) + Mathf.Abs(z.z));
+				return new Bounds(transform.position + rotation * Vector3.Scale(scale, local.center), extents * 2f);
 			}
 		}
 		public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
@@ -98,7 +99,7 @@ namespace UnityEngine
 		{
 			Vector3 d = transform.position - position;
 			float falloff = radius > 0f ? Mathf.Clamp01(1f - d.magnitude / radius) : 1f;
-			AddForce((d.normalized + Vector3.up * upwards).normalized * force * falloff, ForceMode.Impulse);
+			AddForce((d.normalized + Vector3.up * upwards).normalized * force * falloff, ForceMode.Force);
 		}
 		public void MovePosition(Vector3 p) => transform.position = p;
 		public void MoveRotation(Quaternion r) => transform.rotation = r;
@@ -173,7 +174,9 @@ namespace UnityEngine
 			float best = maxDistance;
 			foreach (Collider c in Colliders(layerMask).Where(c => !c.isTrigger))
 			{
-				if (RayBox(origin, dir, c.bounds, out float d) && d <= best)
+				// As in Unity, a collider the ray starts inside is not detected.
+				Bounds box = c.bounds;
+				if (!box.Contains(origin) && RayBox(origin, dir, box, out float d) && d <= best)
 				{
 					best = d;
 					hitInfo = new RaycastHit { collider = c, distance = d, point = origin + dir * d, normal = -dir };
@@ -218,12 +221,13 @@ namespace UnityEngine
 				if (!body.isKinematic || body.velocity != Vector3.zero) body.transform.position += body.velocity * step;
 			}
 			Bounds[] boxes = all.Select(c => c.bounds).ToArray();
+			Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Length; i++)
 				for (int j = i + 1; j < all.Length; j++)
 				{
 					Collider a = all[i], b = all[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody ra = bodies[i], rb = bodies[j];
 					if (ra == null && rb == null || ra == rb || !boxes[i].Intersects(boxes[j])) continue;
 					if (!a.isTrigger && !b.isTrigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
 					(Collider, Collider) pair = a.id < b.id ? (a, b) : (b, a);

@@ -65,7 +65,12 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get { return parentValue == null ? localPosition : parentValue.TransformPoint(localPosition); }
+			get
+			{
+				Vector3 p = localPosition;
+				for (Transform t = parentValue; t != null; t = t.parentValue) p = t.localPosition + t.localRotation * Vector3.Scale(t.localScale, p);
+				return p;
+			}
 			set { localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
 		}
 		public Quaternion rotation

@@ -1,0 +1,107 @@
+// The portals of the run (GameScene): the PortalManager with the two portals it places when a run
+// starts (a Flappy Demon one and an Eyeverwing one, each with its arrow on the screen's edge) and
+// hides when it ends, and the portal transition that covers the run while a minigame's scene
+// loads over it and uncovers it when that scene unloads. Also the pieces both minigame scenes
+// share: their own portal transition and the setting of the scripts' private serialised fields.
+using System;
+using System.Reflection;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static class GamePortals
+{
+	public static void Build(GameWorld world)
+	{
+		// The Amazon flavour's older scene has none: PortalManager only finds its way back to a
+		// scene named "GameScene".
+		if (GameData.CompileForAmazon) return;
+		GameController gc = UnityEngine.Object.FindObjectOfType<GameController>();
+		MenuManager menus = UnityEngine.Object.FindObjectOfType<MenuManager>();
+		PortalManager manager = Kit.Add<PortalManager>("PortalManager");
+
+		// The portal arrows lie on a screen-sized canvas of their own, hidden with the run.
+		RectTransform pointers = (RectTransform)Kit.UiObj("PortalPointers", null).transform;
+		pointers.sizeDelta = new Vector2(Screen.width, Screen.height);
+		Transform transitionCanvas = Kit.UiObj("PortalCanvas", null).transform;
+		PortalTransition transition = Transition(transitionCanvas, manager.PortalEntryComplete, manager.PortalExitComplete);
+
+		GameObject flappy = Portal<PortalFlappyDemon>(gc.gameRoot.transform, pointers, new Color(1f, 0.3f, 0.1f));
+		GameObject eyeverwing = Portal<PortalEyeverwing>(gc.gameRoot.transform, pointers, new Color(0.6f, 0.2f, 1f));
+
+		Set(manager, "portalTransition", transition);
+		Set(manager, "portalImage", transition.GetComponent<Image>());
+		Set(manager, "portalsToSpawn", new[] { flappy, eyeverwing });
+		// What a minigame covers: the world (with the portals), its camera, the menus and their
+		// manager, and the arrows; the transition stays to uncover the run on the way back.
+		Set(manager, "objectsToHideOnPortal", new[] { gc.gameRoot, gc.gameCamera.gameObject, menus.gameObject, menus.hud.transform.root.gameObject, pointers.gameObject });
+
+		if (menus.GameStart == null) menus.GameStart = new UnityEvent();
+		if (menus.GameOver == null) menus.GameOver = new UnityEvent();
+		UnityEventTools.AddPersistentListener(menus.GameStart, manager.SpawnPortals);
+		UnityEventTools.AddPersistentListener(menus.GameOver, manager.HidePortals);
+	}
+
+	// A portal where it spawns: the spawn point the manager moves, the portal on it (a collider the
+	// monster walks into, on a still rigidbody so that the monster's kinematic body touches it),
+	// its plane's animator, and its arrow, which PortalPointer moves onto the arrows' canvas.
+	private static GameObject Portal<T>(Transform parent, RectTransform pointers, Color color) where T : Portal
+	{
+		string name = typeof(T).Name;
+		GameObject spawn = Kit.Obj(name + "Spawn", parent);
+		GameObject portalObj = Kit.Obj(name, spawn.transform);
+		BoxCollider box = portalObj.AddComponent<BoxCollider>();
+		box.center = new Vector3(0f, 10f, 0f);
+		box.size = new Vector3(12f, 20f, 12f);
+		Rigidbody body = portalObj.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		GameObject plane = Kit.Obj("PortalPlane", portalObj.transform);
+		MeshRenderer renderer = plane.AddComponent<MeshRenderer>();
+		renderer.sharedMaterial = Kit.Material(name);
+		GameObject pointer = Kit.UiObj(name + "Pointer", portalObj.transform);
+		Image arrow = Kit.Image("PortalArrow", pointer.transform);
+
+		T portal = portalObj.AddComponent<T>();
+		portal.PortalColor = color;
+		Set(portal, "portalPlaneAnim", plane.AddComponent<Animator>());
+		Set(portal, "portalRenderTexture", renderer);
+		Set(portal, "portalCollider", box);
+		Set(portal, "portalPointer", pointer);
+		PortalPointer portalPointer = portalObj.AddComponent<PortalPointer>();
+		Set(portalPointer, "rectTransform", pointers);
+		Set(portalPointer, "pointerImageTran", arrow.rectTransform);
+		Set(portalPointer, "pointerTran", pointer.transform);
+		return spawn;
+	}
+
+	// A full-screen portal transition: its animator's "PortalShow" and "PortalHide" clips end in the
+	// events that raise PortalShown and PortalHidden.
+	public static PortalTransition Transition(Transform canvas, UnityAction shown, UnityAction hidden)
+	{
+		GameObject go = Kit.Image("PortalTransition", canvas).gameObject;
+		Animator animator = go.AddComponent<Animator>();
+		animator.clips["PortalShow"] = Kit.Clip(1f, (0.9f, "OnPortalShown"));
+		animator.clips["PortalHide"] = Kit.Clip(1f, (0.9f, "OnPortalHidden"));
+		PortalTransition transition = go.AddComponent<PortalTransition>();
+		Set(transition, "portalAnimator", animator);
+		transition.PortalShown = new UnityEvent();
+		transition.PortalHidden = new UnityEvent();
+		if (shown != null) UnityEventTools.AddPersistentListener(transition.PortalShown, shown);
+		if (hidden != null) UnityEventTools.AddPersistentListener(transition.PortalHidden, hidden);
+		return transition;
+	}
+
+	// Sets a script's field as the scene saved it, private [SerializeField] ones included.
+	public static void Set(object target, string field, object value)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f == null) continue;
+			f.SetValue(target, value);
+			return;
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+}
