@@ -91,15 +91,15 @@ public static class EyeverwingScene
 		EyeverwingPooling robots = Pool(robotPrefab);
 		EyeverwingPooling choppers = Pool(Enemy<ChopperPoolable>("Chopper", 29, -5f, 0f));
 
-		// Waves enter from the right: a robot in the ship's lane with an eye above, two eyes below
-		// the middle, and later a chopper through the middle.
+		// Waves enter from the right: a robot in the ship's lane with an eye above, or two eyes (one
+		// in the ship's lane), and later a chopper through the middle.
 		EnemySpawner spawner = Kit.Add<EnemySpawner>("EnemySpawner");
 		spawner.transform.position = new Vector3(0f, 0f, 12f);
 		GamePortals.Set(spawner, "healthBarCanvasTransform", healthBars);
 		GamePortals.Set(spawner, "spawnPositions", new[]
 		{
 			Wave(2f, 0f, (robots, -6f), (eyes, 6f)),
-			Wave(1f, 0f, (eyes, -2f), (eyes, -10f)),
+			Wave(1f, 0f, (eyes, -6f), (eyes, 2f)),
 			Wave(2f, 6f, (choppers, 0f))
 		});
 		GamePortals.Set(spawner, "timeBetweenSpawns", 3f);
