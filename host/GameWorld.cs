@@ -2,7 +2,8 @@
 // city and fantasy worlds (world manager, tile loader and vehicle manager on one object each), the
 // effects manager with its effect prefabs, the audio manager with blank clips, and the prefabs the
 // worlds place: the tile, ground, building and prop pieces named as Resources/JSON/LevelData*.json
-// names them, and the vehicles. The character prefabs are built in GameWorldCharacters.cs.
+// names them, and the vehicles. The character prefabs are built in GameWorldCharacters.cs. The
+// Amazon flavour's scene holds the same world.
 using System.Reflection;
 using UnityEngine;
 
@@ -47,7 +48,7 @@ public partial class GameWorld
 
 		WorldCityManager city = World<WorldCityManager, CityTileLoader>("CityWorld", root.transform,
 			new[] { Ground("CrossRoad"), Ground("SmallRoad") },
-			new[] { Building("House", new Vector3(20f, 12f, 20f), 25000, 0.3f), Building("Office", new Vector3(28f, 40f, 28f), 50000, 0.6f), Building("Tower", new Vector3(22f, 60f, 22f), 80000, 0.6f) },
+			new[] { Building("House", new Vector3(20f, 12f, 20f), 30000, 0.3f), Building("Office", new Vector3(28f, 40f, 28f), 60000, 0.6f), Building("Tower", new Vector3(22f, 60f, 22f), 100000, 0.6f) },
 			new[] { tree, cow, Prop("Bench", PropPiece.DestroyType.FLATTEN, new Vector3(4f, 2f, 2f), 500, 0.05f), Prop("GasTank", PropPiece.DestroyType.EXPLODES, new Vector3(4f, 6f, 4f), 2000, 0.3f, true), Prop("Fountain", PropPiece.DestroyType.FOUNTAIN, new Vector3(8f, 4f, 8f), 2000, 0.2f) });
 		Vehicles(city.vehicleManager, new[] { Civilian("Car", 8f, 500), Civilian("Bus", 6f, 1000) },
 			new[] { Military("Jeep", 1f, false, 2000, 0.2f), Military("Tank", 3f, true, 5000, 0.3f) }, ghost, "Helicopter");
@@ -55,7 +56,7 @@ public partial class GameWorld
 
 		FantasyWorldManager fantasy = World<FantasyWorldManager, FantasyTileLoader>("FantasyWorld", root.transform,
 			new[] { Ground("FantasyCrossRoad"), Ground("FantasyRoad") },
-			new[] { Building("Cottage", new Vector3(20f, 12f, 20f), 25000, 0.3f), Building("Hall", new Vector3(28f, 30f, 28f), 50000, 0.6f), Building("Keep", new Vector3(22f, 50f, 22f), 80000, 0.6f) },
+			new[] { Building("Cottage", new Vector3(20f, 12f, 20f), 30000, 0.3f), Building("Hall", new Vector3(28f, 30f, 28f), 60000, 0.6f), Building("Keep", new Vector3(22f, 50f, 22f), 100000, 0.6f) },
 			new[] { tree, cow, Prop("Haystack", PropPiece.DestroyType.FLATTEN, new Vector3(4f, 3f, 4f), 500, 0.05f), Prop("Barrel", PropPiece.DestroyType.EXPLODES, new Vector3(3f, 4f, 3f), 2000, 0.3f, true), Prop("Well", PropPiece.DestroyType.FOUNTAIN, new Vector3(6f, 4f, 6f), 2000, 0.2f) });
 		fantasy.red = Kit.Material("flagRed");
 		fantasy.blue = Kit.Material("flagBlue");

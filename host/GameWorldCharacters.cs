@@ -30,11 +30,9 @@ public partial class GameWorld
 		death.isInSpecial = skelaton.isInSpecial = true;
 		PlayerController jawz = Character("Jawz", "jawz", "Jawz", PlayerController.Rarity.LEGENDARY, false);
 		PlayerController gran = Character("Gran", "gran", "Gran", PlayerController.Rarity.LEGENDARY, false);
-		List<PlayerController> all = new List<PlayerController>
-		{
-			Character("Default", "unlockeddefault", "Rex", PlayerController.Rarity.COMMON, true),
-			jawz, gran, knight, mimic, death, skelaton
-		};
+		PlayerController rex = Character("Default", "unlockeddefault", "Rex", PlayerController.Rarity.COMMON, true);
+		rex.health = 8f;
+		List<PlayerController> all = new List<PlayerController> { rex, jawz, gran, knight, mimic, death, skelaton };
 
 		PlayerController.Rarity[] spread = (PlayerController.Rarity[])System.Enum.GetValues(typeof(PlayerController.Rarity));
 		foreach (PluginInterface.AVIAP p in sold.Where(p => p.name != medieval))

@@ -277,7 +277,7 @@ public class FXManager : MonoBehaviour
 	public void RecycleCoin(Coin coin)
 	{
 		coin.gameObject.SetActive(false);
-		spentMoney.Add(coin);
+		if (!spentMoney.Contains(coin)) spentMoney.Add(coin);
 		activeMoney.Remove(coin);	
 	}
 

@@ -288,6 +288,8 @@ public abstract class Vehicle : MonoBehaviour
 	private System.Collections.IEnumerator BlowUp(Vector3 position, float distance)
 	{
 		yield return new WaitForSeconds(distance / 100f);
+		if (hasExploded) yield break;
+		hasExploded = true;
 		Explode(position);
 		// Actual blow
 		GetComponent<Rigidbody>().AddExplosionForce(4000, position + new Vector3(0, -4, 0), 100.0f);

@@ -301,7 +301,7 @@ public class VehicleManager : MonoBehaviour
         {
             for (int x = 0; x < tiles.Count; x++)
             {
-                if (tiles[x].location != playerTileLocation && (ignorePlayerTransform || tiles[x].IsInFrontOfPlayer(playerTransform)))
+                if (!tiles[x].location.Equals(playerTileLocation) && (ignorePlayerTransform || tiles[x].IsInFrontOfPlayer(playerTransform)))
                 {
                     _holdingTiles.Add(tiles[x]);
                 }
@@ -381,7 +381,7 @@ public class VehicleManager : MonoBehaviour
         {
             for (int x = 0; x < tiles.Count; x++)
             {
-                if (tiles[x].location != playerTileLocation && (ignorePlayerTransform || tiles[x].IsInFrontOfPlayer(playerTransform)))
+                if (!tiles[x].location.Equals(playerTileLocation) && (ignorePlayerTransform || tiles[x].IsInFrontOfPlayer(playerTransform)))
                 {
                     _holdingTiles.Add(tiles[x]);
                 }
@@ -442,7 +442,7 @@ public class VehicleManager : MonoBehaviour
         List<Tile> _holdingTiles = new List<Tile>();
         for (int x = 0; x < tiles.Count; x++)
         {
-            if (tiles[x].location != playerTileLocation || firstSpawn)
+            if (!tiles[x].location.Equals(playerTileLocation) || firstSpawn)
             {
                 _holdingTiles.Add(tiles[x]);
             }
