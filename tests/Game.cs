@@ -34,6 +34,9 @@ public abstract class Game : IDisposable
 
 	protected static bool Shows(string name) => GameObject.Find(name) != null;
 
+	// The purchase name the game's IAP table gives the character whose name ends so.
+	protected static string Sku(string ending) => IAPs.InAppPurchases.First(p => p.name.EndsWith(ending)).name;
+
 	public void Dispose()
 	{
 		Exception[] errors = Engine.Exceptions.ToArray();

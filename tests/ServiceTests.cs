@@ -16,7 +16,7 @@ using Xunit;
 
 public class ServiceTests : MenuGame, IDisposable
 {
-	private const string Java = "[java] com.torriro.unityplugins.";
+	private const string Java = "unityplugins.";
 	private readonly string oldResources = Resources.Folder;
 	private readonly string resources = Path.Combine(Path.GetTempPath(), "game-res-" + Guid.NewGuid().ToString("N"));
 	private readonly TextWriter console = Console.Out;
@@ -178,8 +178,8 @@ public class ServiceTests : MenuGame, IDisposable
 		Home();
 		AVAchievementManager.Instance.AddProgressToAchievements(AVAchievementID.AchievementType.DestroyHelicopters, 2);
 		Assert.Contains(service + "incrementAchievement(ACHIEVEMENT_DESTROY_HELICOPTERS_PLACEHOLDER, 2)", log.ToString());
-		SaveData.UnlockCharacter("smashycitywolfblue");
-		SaveData.UnlockCharacter("smashycitywolfblue");
+		SaveData.UnlockCharacter(Sku("wolfblue"));
+		SaveData.UnlockCharacter(Sku("wolfblue"));
 		Assert.Equal(1, Count(service + "incrementAchievement(ACHIEVEMENT_UNLOCK_CHARACTERS_PLACEHOLDER, 1)"));
 		// Points: 10000 in one run unlock (the service is asked, and refuses while signed out).
 		Play();
@@ -217,7 +217,7 @@ public class ServiceTests : MenuGame, IDisposable
 		Do("press BuyCharacterBtn");
 		Do("wait 2");
 		Assert.Matches("AmazonIapV2.Purchase .* not paid", log.ToString());
-		Assert.False(SaveData.CharacterUnlocked("smashycitylizardgreen"));
+		Assert.False(SaveData.CharacterUnlocked(Sku("lizardgreen")));
 		Assert.Contains("GoogleAnalyticsNewPlugin.LogPageView Start Screen", log.ToString());
 		Assert.Contains("AdColony.Ads.RequestInterstitialAd YOUR_ADCOLONY_INTERSTITIAL_ZONE_ID: not filled", log.ToString());
 	}

@@ -6,7 +6,7 @@ using Xunit;
 
 public class ShopTests : MenuGame
 {
-	private static readonly string[] Starters = { "smashycitylizardgreen", "smashycitywolfblue", "smashycityaligatorgreen", "smashycityshrimp" };
+	private static readonly string[] Starters = { Sku("lizardgreen"), Sku("wolfblue"), Sku("aligatorgreen"), Sku("shrimp") };
 
 	// Hatches one egg from the game-over screen and goes back to it; answers the character hatched.
 	private PlayerController Hatch()
