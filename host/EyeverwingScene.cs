@@ -25,10 +25,10 @@ public static class EyeverwingScene
 		Transform healthBars = Kit.UiObj("HealthBarCanvas", null).transform;
 
 		EyeverwingScore score = Kit.Add<EyeverwingScore>("EyeverwingScore");
-		GamePortals.Set(score, "scoreText", Kit.Tmp("EyeverwingScoreTxt", canvas, "Score: 0"));
+		Kit.Set(score, "scoreText", Kit.Tmp("EyeverwingScoreTxt", canvas, "Score: 0"));
 
 		TutorialFinger finger = Kit.Add<TutorialFinger>("TutorialFinger");
-		GamePortals.Set(finger, "fingerObject", Kit.Image("Finger", canvas).gameObject);
+		Kit.Set(finger, "fingerObject", Kit.Image("Finger", canvas).gameObject);
 
 		// The gun's levels: a pool of one-, two- and three-bullet shots.
 		EyeverwingAttackPooling[] pools = new EyeverwingAttackPooling[3];
@@ -47,10 +47,10 @@ public static class EyeverwingScene
 				bullets[i] = go.AddComponent<Bullet>();
 				bullets[i].Speed = 15f;
 			}
-			GamePortals.Set(attack, "projectiles", bullets);
-			GamePortals.Set(attack, "shootClip", Kit.Clip("shoot"));
+			Kit.Set(attack, "projectiles", bullets);
+			Kit.Set(attack, "shootClip", Kit.Clip("shoot"));
 			pools[level] = Kit.Add<EyeverwingAttackPooling>("AttackPool" + (level + 1));
-			GamePortals.Set(pools[level], "typeToPool", Kit.Prefab(attack));
+			Kit.Set(pools[level], "typeToPool", Kit.Prefab(attack));
 			pools[level].MaxInPool = 10;
 		}
 
@@ -69,13 +69,13 @@ public static class EyeverwingScene
 		GameObject fireFrom = Kit.Obj("FireFrom", ship.transform);
 		fireFrom.transform.localPosition = new Vector3(0f, 0f, 1.2f);
 		EyeverwingShoot shoot = ship.AddComponent<EyeverwingShoot>();
-		GamePortals.Set(shoot, "fireFrom", fireFrom.transform);
-		GamePortals.Set(shoot, "attackPools", pools);
+		Kit.Set(shoot, "fireFrom", fireFrom.transform);
+		Kit.Set(shoot, "attackPools", pools);
 		EyeverwingPlayerCollisions collisions = ship.AddComponent<EyeverwingPlayerCollisions>();
-		GamePortals.Set(collisions, "playerShoot", shoot);
-		GamePortals.Set(collisions, "shooter", shoot);
-		GamePortals.Set(collisions, "disableOnDeath", shipModel);
-		GamePortals.Set(collisions, "deathEffect", Effect("ShipExplosion", ship.transform, 1f));
+		Kit.Set(collisions, "playerShoot", shoot);
+		Kit.Set(collisions, "shooter", shoot);
+		Kit.Set(collisions, "disableOnDeath", shipModel);
+		Kit.Set(collisions, "deathEffect", Effect("ShipExplosion", ship.transform, 1f));
 
 		// What a robot may leave behind: ammo that levels the gun up, or a coin.
 		GameObject ammo = Pickup<AmmoPickup>("AmmoPickup");
@@ -83,7 +83,7 @@ public static class EyeverwingScene
 
 		EyeverwingPooling eyes = Pool(Enemy<ShootableEnemyPoolable>("Eye", 27, -3f, 5f));
 		RobotPoolable robotPrefab = Enemy<RobotPoolable>("Robot", 27, -3f, 10f);
-		GamePortals.Set(robotPrefab.GetComponent<PickupDropper>(), "droppablePickups", new[]
+		Kit.Set(robotPrefab.GetComponent<PickupDropper>(), "droppablePickups", new[]
 		{
 			new PickupDropper.PickupDrop { pickupObj = ammo, dropChance = 50f },
 			new PickupDropper.PickupDrop { pickupObj = coin, dropChance = 30f }
@@ -95,21 +95,21 @@ public static class EyeverwingScene
 		// in the ship's lane), and later a chopper through the middle.
 		EnemySpawner spawner = Kit.Add<EnemySpawner>("EnemySpawner");
 		spawner.transform.position = new Vector3(0f, 0f, 12f);
-		GamePortals.Set(spawner, "healthBarCanvasTransform", healthBars);
-		GamePortals.Set(spawner, "spawnPositions", new[]
+		Kit.Set(spawner, "healthBarCanvasTransform", healthBars);
+		Kit.Set(spawner, "spawnPositions", new[]
 		{
 			Wave(2f, 0f, (robots, -6f), (eyes, 6f)),
 			Wave(1f, 0f, (eyes, -6f), (eyes, 2f)),
 			Wave(2f, 6f, (choppers, 0f))
 		});
-		GamePortals.Set(spawner, "timeBetweenSpawns", 3f);
-		GamePortals.Set(spawner, "spawnsToPowerup", 5);
-		GamePortals.Set(spawner, "amountToPowerupHealth", 2f);
-		GamePortals.Set(spawner, "amountToPowerupSpeed", 0.5f);
-		GamePortals.Set(spawner, "amountToPowerupSpawnRate", 0.25f);
+		Kit.Set(spawner, "timeBetweenSpawns", 3f);
+		Kit.Set(spawner, "spawnsToPowerup", 5);
+		Kit.Set(spawner, "amountToPowerupHealth", 2f);
+		Kit.Set(spawner, "amountToPowerupSpeed", 0.5f);
+		Kit.Set(spawner, "amountToPowerupSpawnRate", 0.25f);
 
-		GamePortals.Set(controller, "playerCollision", collisions);
-		GamePortals.Set(controller, "portalTran", GamePortals.Transition(canvas, controller.SceneTranstionShown, null));
+		Kit.Set(controller, "playerCollision", collisions);
+		Kit.Set(controller, "portalTran", GamePortals.Transition(canvas, controller.SceneTranstionShown, null));
 	}
 
 	private static EnemySpawner.SpawnPosition Wave(float chance, float after, params (EyeverwingPooling pool, float y)[] spawns)
@@ -123,7 +123,7 @@ public static class EyeverwingScene
 	private static EyeverwingPooling Pool(AVPoolable prefab)
 	{
 		EyeverwingPooling pool = Kit.Add<EyeverwingPooling>(prefab.name + "Pool");
-		GamePortals.Set(pool, "typeToPool", prefab);
+		Kit.Set(pool, "typeToPool", prefab);
 		pool.MaxInPool = 6;
 		return pool;
 	}
@@ -140,31 +140,31 @@ public static class EyeverwingScene
 		renderer.sharedMaterial = Kit.Material(name);
 		EyeverwingNPCMovement movement = go.AddComponent<EyeverwingNPCMovement>();
 		movement.MoveSpeed = speed;
-		GamePortals.Set(movement, "offscreenz", -12f);
+		Kit.Set(movement, "offscreenz", -12f);
 		NPCAlert alert = go.AddComponent<NPCAlert>();
-		GamePortals.Set(alert, "AlertObject", Kit.Obj(name + "Alert", go.transform));
-		GamePortals.Set(alert, "NPC", go.transform);
-		GamePortals.Set(alert, "NPCRender", renderer);
+		Kit.Set(alert, "AlertObject", Kit.Obj(name + "Alert", go.transform));
+		Kit.Set(alert, "NPC", go.transform);
+		Kit.Set(alert, "NPCRender", renderer);
 		if (health > 0f)
 		{
 			Slider bar = Kit.Ui<Slider>(name + "HealthBar", go.transform);
 			NPCHealth npcHealth = go.AddComponent<NPCHealth>();
-			GamePortals.Set(npcHealth, "maxHealth", health);
-			GamePortals.Set(npcHealth, "healthBar", bar);
+			Kit.Set(npcHealth, "maxHealth", health);
+			Kit.Set(npcHealth, "healthBar", bar);
 			npcHealth.HealthBarOffset = new Vector3(0f, 1.5f, 0f);
 			Shootable shootable = go.AddComponent<Shootable>();
 			NPCManager manager = go.AddComponent<NPCManager>();
 			manager.shootable = shootable;
-			GamePortals.Set(manager, "health", npcHealth);
-			GamePortals.Set(manager, "movement", movement);
-			GamePortals.Set(manager, "healthBar", bar);
+			Kit.Set(manager, "health", npcHealth);
+			Kit.Set(manager, "movement", movement);
+			Kit.Set(manager, "healthBar", bar);
 		}
 		T enemy = go.AddComponent<T>();
 		if (enemy is ShootableEnemyPoolable)
 		{
-			GamePortals.Set(enemy, "deathEffect", Effect(name + "Explosion", go.transform, 0.5f));
-			GamePortals.Set(enemy, "hideOnDeath", model);
-			GamePortals.Set(enemy, "enemyCollider", box);
+			Kit.Set(enemy, "deathEffect", Effect(name + "Explosion", go.transform, 0.5f));
+			Kit.Set(enemy, "hideOnDeath", model);
+			Kit.Set(enemy, "enemyCollider", box);
 		}
 		return Kit.Prefab(enemy);
 	}
@@ -176,8 +176,8 @@ public static class EyeverwingScene
 		go.AddComponent<BoxCollider>();
 		go.AddComponent<MeshRenderer>().sharedMaterial = Kit.Material(name);
 		T pickup = go.AddComponent<T>();
-		GamePortals.Set(pickup, "moveSpeed", -4f);
-		GamePortals.Set(pickup, "pickupEffect", Effect(name + "Effect", go.transform, 0.5f));
+		Kit.Set(pickup, "moveSpeed", -4f);
+		Kit.Set(pickup, "pickupEffect", Effect(name + "Effect", go.transform, 0.5f));
 		return Kit.Prefab(go);
 	}
 

@@ -31,7 +31,7 @@ public static class FlappyDemonScene
 		body.useGravity = false;
 		DemonCollision collision = demon.AddComponent<DemonCollision>();
 		DemonCoin coins = demon.AddComponent<DemonCoin>();
-		GamePortals.Set(coins, "coinText", Kit.Tmp("DemonCoinTxt", canvas, ": 0"));
+		Kit.Set(coins, "coinText", Kit.Tmp("DemonCoinTxt", canvas, ": 0"));
 		GameObject model = Kit.Obj("DemonModel", demon.transform);
 		model.AddComponent<MeshRenderer>().sharedMaterial = Kit.Material("demon");
 
@@ -42,18 +42,18 @@ public static class FlappyDemonScene
 		AnimationEventReceiver timer = countdown.AddComponent<AnimationEventReceiver>();
 
 		DemonFlap flap = demon.AddComponent<DemonFlap>();
-		GamePortals.Set(flap, "demonTransform", demon.transform);
-		GamePortals.Set(flap, "demonCollision", collision);
-		GamePortals.Set(flap, "bodyToRotate", model.transform);
-		GamePortals.Set(flap, "timerEvent", timer);
-		GamePortals.Set(flap, "demonAnimator", model.AddComponent<Animator>());
+		Kit.Set(flap, "demonTransform", demon.transform);
+		Kit.Set(flap, "demonCollision", collision);
+		Kit.Set(flap, "bodyToRotate", model.transform);
+		Kit.Set(flap, "timerEvent", timer);
+		Kit.Set(flap, "demonAnimator", model.AddComponent<Animator>());
 		flap.DemonDead = new UnityEvent();
 		flap.DemonHit = new UnityEvent();
 		UnityEventTools.AddPersistentListener(flap.DemonDead, controller.OnDeath);
 
 		DemonScore score = Kit.Add<DemonScore>("DemonScore");
-		GamePortals.Set(score, "demonCollision", collision);
-		GamePortals.Set(score, "scoreText", Kit.Tmp("DemonScoreTxt", canvas, "Score: 0"));
+		Kit.Set(score, "demonCollision", collision);
+		Kit.Set(score, "scoreText", Kit.Tmp("DemonScoreTxt", canvas, "Score: 0"));
 
 		// The floor kills as the pipes do.
 		Box("Floor", null, 23, new Vector3(0f, -2f, 0f), Vector3.zero, new Vector3(4f, 1f, 200f));
@@ -61,23 +61,23 @@ public static class FlappyDemonScene
 		// The pipe pair the spawner copies, waiting out of sight.
 		FlappyObstacle obstacle = Kit.Add<FlappyObstacle>("Obstacle");
 		obstacle.transform.position = new Vector3(0f, 5f, 300f);
-		GamePortals.Set(obstacle, "UpperObstacle", Box("UpperPipe", obstacle.transform, 23, new Vector3(0f, 3f, 0f), new Vector3(0f, 5f, 0f), new Vector3(1f, 10f, 1f)));
-		GamePortals.Set(obstacle, "LowerObstacle", Box("LowerPipe", obstacle.transform, 23, new Vector3(0f, -3f, 0f), new Vector3(0f, -5f, 0f), new Vector3(1f, 10f, 1f)));
+		Kit.Set(obstacle, "UpperObstacle", Box("UpperPipe", obstacle.transform, 23, new Vector3(0f, 3f, 0f), new Vector3(0f, 5f, 0f), new Vector3(1f, 10f, 1f)));
+		Kit.Set(obstacle, "LowerObstacle", Box("LowerPipe", obstacle.transform, 23, new Vector3(0f, -3f, 0f), new Vector3(0f, -5f, 0f), new Vector3(1f, 10f, 1f)));
 		Box("ScoreGate", obstacle.transform, 24, new Vector3(0f, 0f, 2f), Vector3.zero, new Vector3(1f, 5f, 0.5f));
-		GamePortals.Set(obstacle, "coin", Box("Coin", obstacle.transform, 20, Vector3.zero, Vector3.zero, Vector3.one));
-		GamePortals.Set(obstacle, "minUpperPipeMoveY", 3f);
-		GamePortals.Set(obstacle, "maxUpperPipeMoveY", 4f);
-		GamePortals.Set(obstacle, "minLowerPipeMoveY", -4f);
-		GamePortals.Set(obstacle, "maxLowerPipeMoveY", -3f);
+		Kit.Set(obstacle, "coin", Box("Coin", obstacle.transform, 20, Vector3.zero, Vector3.zero, Vector3.one));
+		Kit.Set(obstacle, "minUpperPipeMoveY", 3f);
+		Kit.Set(obstacle, "maxUpperPipeMoveY", 4f);
+		Kit.Set(obstacle, "minLowerPipeMoveY", -4f);
+		Kit.Set(obstacle, "maxLowerPipeMoveY", -3f);
 
 		ObstacleSpawner spawner = Kit.Add<ObstacleSpawner>("ObstacleSpawner");
-		GamePortals.Set(spawner, "farLeft", -15f);
-		GamePortals.Set(spawner, "obstacle", obstacle.gameObject);
-		GamePortals.Set(spawner, "obstaclesInPool", 4);
-		GamePortals.Set(spawner, "distanceBetweenObstacles", 15f);
-		GamePortals.Set(spawner, "minObstacleY", 4f);
-		GamePortals.Set(spawner, "maxObstacleY", 6f);
-		GamePortals.Set(spawner, "scrollSpeed", 0.1f);
+		Kit.Set(spawner, "farLeft", -15f);
+		Kit.Set(spawner, "obstacle", obstacle.gameObject);
+		Kit.Set(spawner, "obstaclesInPool", 4);
+		Kit.Set(spawner, "distanceBetweenObstacles", 15f);
+		Kit.Set(spawner, "minObstacleY", 4f);
+		Kit.Set(spawner, "maxObstacleY", 6f);
+		Kit.Set(spawner, "scrollSpeed", 0.1f);
 
 		// The background: three tiles scrolling by, the last one first to follow.
 		Parallax parallax = Kit.Add<Parallax>("Background");
@@ -88,16 +88,16 @@ public static class FlappyDemonScene
 			tiles[i].transform.localPosition = new Vector3(10f, 0f, i * 40f);
 			tiles[i].AddComponent<MeshRenderer>().sharedMaterial = Kit.Material("background");
 		}
-		GamePortals.Set(parallax, "tilesInParallax", tiles);
-		GamePortals.Set(parallax, "endTile", tiles[2]);
+		Kit.Set(parallax, "tilesInParallax", tiles);
+		Kit.Set(parallax, "endTile", tiles[2]);
 		parallax.tileLength = 40f;
 		parallax.scrollSpeed = 0.05f;
 
-		GamePortals.Set(controller, "obstacleSpawner", spawner);
-		GamePortals.Set(controller, "parallax", parallax);
-		GamePortals.Set(controller, "demonFlap", flap);
-		GamePortals.Set(controller, "countdownTimer", countdown);
-		GamePortals.Set(controller, "portalTran", GamePortals.Transition(canvas, controller.SceneTranstionShown, controller.SceneTransitionHidden));
+		Kit.Set(controller, "obstacleSpawner", spawner);
+		Kit.Set(controller, "parallax", parallax);
+		Kit.Set(controller, "demonFlap", flap);
+		Kit.Set(controller, "countdownTimer", countdown);
+		Kit.Set(controller, "portalTran", GamePortals.Transition(canvas, controller.SceneTranstionShown, controller.SceneTransitionHidden));
 	}
 
 	// A trigger box on the given layer.

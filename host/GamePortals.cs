@@ -4,7 +4,6 @@
 // loads over it and uncovers it when that scene unloads. Also the pieces both minigame scenes
 // share: their own portal transition and the setting of the scripts' private serialised fields.
 using System;
-using System.Reflection;
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
@@ -30,12 +29,12 @@ public static class GamePortals
 		GameObject flappy = Portal<PortalFlappyDemon>(gc.gameRoot.transform, pointers, new Color(1f, 0.3f, 0.1f));
 		GameObject eyeverwing = Portal<PortalEyeverwing>(gc.gameRoot.transform, pointers, new Color(0.6f, 0.2f, 1f));
 
-		Set(manager, "portalTransition", transition);
-		Set(manager, "portalImage", transition.GetComponent<Image>());
-		Set(manager, "portalsToSpawn", new[] { flappy, eyeverwing });
+		Kit.Set(manager, "portalTransition", transition);
+		Kit.Set(manager, "portalImage", transition.GetComponent<Image>());
+		Kit.Set(manager, "portalsToSpawn", new[] { flappy, eyeverwing });
 		// What a minigame covers: the world (with the portals), its camera, the menus and their
 		// manager, and the arrows; the transition stays to uncover the run on the way back.
-		Set(manager, "objectsToHideOnPortal", new[] { gc.gameRoot, gc.gameCamera.gameObject, menus.gameObject, menus.hud.transform.root.gameObject, pointers.gameObject });
+		Kit.Set(manager, "objectsToHideOnPortal", new[] { gc.gameRoot, gc.gameCamera.gameObject, menus.gameObject, menus.hud.transform.root.gameObject, pointers.gameObject });
 
 		if (menus.GameStart == null) menus.GameStart = new UnityEvent();
 		if (menus.GameOver == null) menus.GameOver = new UnityEvent();
@@ -64,14 +63,14 @@ public static class GamePortals
 
 		T portal = portalObj.AddComponent<T>();
 		portal.PortalColor = color;
-		Set(portal, "portalPlaneAnim", plane.AddComponent<Animator>());
-		Set(portal, "portalRenderTexture", renderer);
-		Set(portal, "portalCollider", box);
-		Set(portal, "portalPointer", pointer);
+		Kit.Set(portal, "portalPlaneAnim", plane.AddComponent<Animator>());
+		Kit.Set(portal, "portalRenderTexture", renderer);
+		Kit.Set(portal, "portalCollider", box);
+		Kit.Set(portal, "portalPointer", pointer);
 		PortalPointer portalPointer = portalObj.AddComponent<PortalPointer>();
-		Set(portalPointer, "rectTransform", pointers);
-		Set(portalPointer, "pointerImageTran", arrow.rectTransform);
-		Set(portalPointer, "pointerTran", pointer.transform);
+		Kit.Set(portalPointer, "rectTransform", pointers);
+		Kit.Set(portalPointer, "pointerImageTran", arrow.rectTransform);
+		Kit.Set(portalPointer, "pointerTran", pointer.transform);
 		return spawn;
 	}
 
@@ -84,24 +83,11 @@ public static class GamePortals
 		animator.clips["PortalShow"] = Kit.Clip(1f, (0.9f, "OnPortalShown"));
 		animator.clips["PortalHide"] = Kit.Clip(1f, (0.9f, "OnPortalHidden"));
 		PortalTransition transition = go.AddComponent<PortalTransition>();
-		Set(transition, "portalAnimator", animator);
+		Kit.Set(transition, "portalAnimator", animator);
 		transition.PortalShown = new UnityEvent();
 		transition.PortalHidden = new UnityEvent();
 		if (shown != null) UnityEventTools.AddPersistentListener(transition.PortalShown, shown);
 		if (hidden != null) UnityEventTools.AddPersistentListener(transition.PortalHidden, hidden);
 		return transition;
-	}
-
-	// Sets a script's field as the scene saved it, private [SerializeField] ones included.
-	public static void Set(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f == null) continue;
-			f.SetValue(target, value);
-			return;
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
 	}
 }

@@ -6,7 +6,6 @@
 // Art is blank placeholders.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEditor.Events;
 using UnityEngine;
@@ -46,7 +45,7 @@ public static class GameUi
 		Kit.Button("PromoGetBtn", start.promo.transform, start.GoToPromo);
 		GameObject whatsNew = Popup("WhatsNewPopup", start.transform, "WhatsNewCloseBtn");
 		Kit.Tmp("WhatsNewTxt", whatsNew.transform, "WHAT'S NEW | New monsters to hatch!");
-		SetField(start, "WhatsNewPopup", whatsNew);
+		Kit.Set(start, "WhatsNewPopup", whatsNew);
 		start.tryPanel = BuildTryPanel(start.transform, gc);
 		start.jawz = Pick(world, "Jawz");
 		start.gran = Pick(world, "Gran");
@@ -226,7 +225,7 @@ public static class GameUi
 		Animator egg = Kit.Obj(prefix + "Egg", holder.transform).AddComponent<Animator>();
 		egg.clips["wobble"] = Kit.Clip(1.4f);
 		egg.clips["Open"] = Kit.Clip(1f, (0f, "PlayClip"));
-		SetField(egg.gameObject.AddComponent<PlayAudioOnAnim>(), "sound", Kit.Clip("eggcrack"));
+		Kit.Set(egg.gameObject.AddComponent<PlayAudioOnAnim>(), "sound", Kit.Clip("eggcrack"));
 		return egg;
 	}
 
@@ -348,6 +347,4 @@ public static class GameUi
 	private static PlayerController Pick(GameWorld world, string name) => world.characters.First(c => c.name == name);
 
 	// A serialised private field, as the inspector sets it.
-	private static void SetField(object target, string field, object value) =>
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 }

@@ -22,7 +22,7 @@ public partial class GameWorld
 		GameObject root = world.gameRoot = Kit.Obj("GameRoot");
 		GameController gc = world.controller = Kit.Add<GameController>("GameController", root.transform);
 		gc.gameRoot = root;
-		typeof(GameController).GetField("characterPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gc, world.characters);
+		Kit.Set(gc, "characterPrefabs", world.characters);
 
 		// The camera looks down on the monster from behind; the holder follows it.
 		gc.cameraHolder = Kit.Obj("CameraHolder", root.transform);
