@@ -121,6 +121,17 @@ public class Player
 			sb.Append("button ").Append(b.name).AppendLine(b.interactable ? "" : " (not interactable)");
 		foreach (EventTrigger t in Active<EventTrigger>().Where(t => t.enabled))
 			sb.Append("pointer ").AppendLine(t.name);
+		// The arrows on the screen's edge that point the way to a portal, and the way the monster
+		// faces, as bearings on the screen (0 up, 90 right).
+		Image[] arrows = Active<Image>().Where(i => i.enabled && i.name == "PortalArrow").ToArray();
+		foreach (Image arrow in arrows)
+			sb.Append("arrow ").Append(arrow.transform.parent.name).Append(": ").AppendLine(Bearing(arrow.rectTransform.anchoredPosition.x, arrow.rectTransform.anchoredPosition.y));
+		PlayerController monster = UnityEngine.Object.FindObjectOfType<PlayerController>();
+		if (arrows.Length > 0 && monster != null)
+			sb.Append("monster facing: ").AppendLine(Bearing(monster.GetControllerTransform().forward.x, monster.GetControllerTransform().forward.z));
 		return sb.ToString().TrimEnd();
 	}
+
+	private static string Bearing(float x, float y) =>
+		((int)Math.Round(Math.Atan2(x, y) * 180 / Math.PI + 360) % 360).ToString(CultureInfo.InvariantCulture);
 }
