@@ -80,12 +80,15 @@ public class Player
 	}
 
 	// Pointer down or up on a named object's event triggers; with no name, the mouse (a tap or a
-	// hold on the screen, at its centre).
+	// hold on the screen, at its centre, or at "X Y", fractions of its width and height from its
+	// bottom left).
 	public string Pointer(string name, bool down)
 	{
-		if (name == null)
+		string[] at = (name ?? "0.5 0.5").Split(' ');
+		if (at.Length == 2 && float.TryParse(at[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+			&& float.TryParse(at[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
 		{
-			Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0f);
+			Input.mousePosition = new Vector3(UnityEngine.Screen.width * x, UnityEngine.Screen.height * y, 0f);
 			Input.SetMouseButton(0, down);
 			Input.SetTouch(Input.mousePosition, down ? TouchPhase.Began : TouchPhase.Ended);
 			Engine.Frame();
