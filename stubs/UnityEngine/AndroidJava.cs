@@ -12,16 +12,16 @@ namespace UnityEngine
 		protected readonly string className;
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
-		private T Answer<T>(string call, string method, object[] args)
+		private T Answer<T>(string method, object[] args)
 		{
 			Debug.Log("[java] " + className + "." + method + "(" + string.Join(", ", args.Select(a => a is AndroidJavaObject j ? j.className : a)) + ")");
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + method) : default(T);
+			return GetStatic<T>(method);
 		}
 
-		public void Call(string methodName, params object[] args) => Answer<object>("Call", methodName, args);
-		public T Call<T>(string methodName, params object[] args) => Answer<T>("Call", methodName, args);
-		public void CallStatic(string methodName, params object[] args) => Answer<object>("CallStatic", methodName, args);
-		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>("CallStatic", methodName, args);
+		public void Call(string methodName, params object[] args) => Answer<object>(methodName, args);
+		public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
+		public void CallStatic(string methodName, params object[] args) => Answer<object>(methodName, args);
+		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
 		public T GetStatic<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + fieldName) : default(T);
 		public T Get<T>(string fieldName) => GetStatic<T>(fieldName);
 		public void Dispose() { }

@@ -448,7 +448,7 @@ namespace UnityEngine
 		private static void StepCoroutines(bool endOfFramePhase)
 		{
 			foreach (Coroutine co in coroutines.ToArray())
-				if (!co.done && coroutines.Contains(co) && Ready(co, endOfFramePhase)) Step(co);
+				if (!co.done && Ready(co, endOfFramePhase)) Step(co);
 		}
 
 		internal static void StopCoroutine(Coroutine co)

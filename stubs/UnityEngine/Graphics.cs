@@ -179,14 +179,11 @@ namespace UnityEngine
 			Vector3 tr = camera.ViewportToWorldPoint(new Vector3(1f, 1f, camera.farClipPlane));
 			Vector3 blNear = camera.ViewportToWorldPoint(new Vector3(0f, 0f, camera.nearClipPlane));
 			Vector3 trNear = camera.ViewportToWorldPoint(new Vector3(1f, 1f, camera.nearClipPlane));
-			Vector3 leftNormal = Vector3.Cross(t.up, bl - blNear).normalized;
-			Vector3 rightNormal = Vector3.Cross(tr - trNear, t.up).normalized;
-			Vector3 bottomNormal = Vector3.Cross(bl - blNear, t.right).normalized;
-			Vector3 topNormal = Vector3.Cross(t.right, tr - trNear).normalized;
-			if (camera.orthographic)
-			{
-				leftNormal = t.right; rightNormal = -t.right; bottomNormal = t.up; topNormal = -t.up;
-			}
+			bool o = camera.orthographic;
+			Vector3 leftNormal = o ? t.right : Vector3.Cross(t.up, bl - blNear).normalized;
+			Vector3 rightNormal = o ? -t.right : Vector3.Cross(tr - trNear, t.up).normalized;
+			Vector3 bottomNormal = o ? t.up : Vector3.Cross(bl - blNear, t.right).normalized;
+			Vector3 topNormal = o ? -t.up : Vector3.Cross(t.right, tr - trNear).normalized;
 			return new[]
 			{
 				new Plane(leftNormal, blNear), new Plane(rightNormal, trNear),

@@ -215,13 +215,13 @@ namespace UnityEngine
 		public static void Simulate(float step)
 		{
 			Collider[] all = Colliders(~0).ToArray();
-			foreach (Rigidbody body in all.Select(c => c.attachedRigidbody).Where(r => r != null).Distinct())
+			Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
+			foreach (Rigidbody body in bodies.Where(r => r != null).Distinct())
 			{
 				if (!body.isKinematic && body.useGravity) body.velocity += gravity * step;
 				if (!body.isKinematic || body.velocity != Vector3.zero) body.transform.position += body.velocity * step;
 			}
 			Bounds[] boxes = all.Select(c => c.bounds).ToArray();
-			Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Length; i++)
 				for (int j = i + 1; j < all.Length; j++)

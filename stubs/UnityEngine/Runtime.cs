@@ -227,9 +227,8 @@ namespace UnityEngine
 		public static Object Load(string path) => Load(path, typeof(TextAsset));
 		public static Object Load(string path, Type type)
 		{
-			string file = Directory.Exists(Path.GetDirectoryName(Path.Combine(Folder, path)))
-				? Directory.GetFiles(Path.GetDirectoryName(Path.Combine(Folder, path)), Path.GetFileName(path) + ".*").FirstOrDefault()
-				: null;
+			string folder = Path.GetDirectoryName(Path.Combine(Folder, path));
+			string file = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
 			if (file == null || !typeof(TextAsset).IsAssignableFrom(type) && type != typeof(Object)) return null;
 			return new TextAsset(System.IO.File.ReadAllText(file)) { name = Path.GetFileName(path) };
 		}
