@@ -1,8 +1,8 @@
 // The portals of the run (GameScene): the PortalManager with the two portals it places when a run
 // starts (a Flappy Demon one and an Eyeverwing one, each with its arrow on the screen's edge) and
 // hides when it ends, and the portal transition that covers the run while a minigame's scene
-// loads over it and uncovers it when that scene unloads. Also the pieces both minigame scenes
-// share: their own portal transition and the setting of the scripts' private serialised fields.
+// loads over it and uncovers it when that scene unloads. Both minigame scenes build their own
+// portal transition here too.
 using System;
 using UnityEditor.Events;
 using UnityEngine;
@@ -11,13 +11,12 @@ using UnityEngine.UI;
 
 public static class GamePortals
 {
-	public static void Build(GameWorld world)
+	public static void Build(GameWorld world, MenuManager menus)
 	{
 		// The Amazon flavour's older scene has none: PortalManager only finds its way back to a
 		// scene named "GameScene".
 		if (GameData.CompileForAmazon) return;
-		GameController gc = UnityEngine.Object.FindObjectOfType<GameController>();
-		MenuManager menus = UnityEngine.Object.FindObjectOfType<MenuManager>();
+		GameController gc = world.controller;
 		PortalManager manager = Kit.Add<PortalManager>("PortalManager");
 
 		// The portal arrows lie on a screen-sized canvas of their own, hidden with the run.
@@ -36,8 +35,6 @@ public static class GamePortals
 		// manager, and the arrows; the transition stays to uncover the run on the way back.
 		Kit.Set(manager, "objectsToHideOnPortal", new[] { gc.gameRoot, gc.gameCamera.gameObject, menus.gameObject, menus.hud.transform.root.gameObject, pointers.gameObject });
 
-		if (menus.GameStart == null) menus.GameStart = new UnityEvent();
-		if (menus.GameOver == null) menus.GameOver = new UnityEvent();
 		UnityEventTools.AddPersistentListener(menus.GameStart, manager.SpawnPortals);
 		UnityEventTools.AddPersistentListener(menus.GameOver, manager.HidePortals);
 	}

@@ -5,7 +5,6 @@ public static class GameScene
 	public static void Build(bool amazon)
 	{
 		GameWorld world = GameWorld.Build(amazon);
-		GameUi.Build(world, amazon);
-		GamePortals.Build(world);
+		GamePortals.Build(world, GameUi.Build(world, amazon));
 	}
 }

@@ -14,7 +14,7 @@ using UnityEngine.UI;
 
 public static class GameUi
 {
-	public static void Build(GameWorld world, bool amazon)
+	public static MenuManager Build(GameWorld world, bool amazon)
 	{
 		GameController gc = world.controller;
 		Transform canvas = Kit.UiObj("Canvas", null).transform;
@@ -119,6 +119,7 @@ public static class GameUi
 		// The store plug-ins: OpenIAB's message receiver, or the Amazon purchaser.
 		if (amazon) Kit.Obj("AmazonPurchaser").AddComponent<AmazonPurchaser>();
 		else Kit.Obj("OpenIABEventManager").AddComponent<OpenIABEventManager>();
+		return menus;
 	}
 
 	private static HUD BuildHud(Transform canvas, GameWorld world)
@@ -345,6 +346,4 @@ public static class GameUi
 
 	// The character the start screen names, found by its prefab's name.
 	private static PlayerController Pick(GameWorld world, string name) => world.characters.First(c => c.name == name);
-
-	// A serialised private field, as the inspector sets it.
 }

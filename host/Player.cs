@@ -131,7 +131,10 @@ public class Player
 			sb.Append("arrow ").Append(arrow.transform.parent.name).Append(": ").AppendLine(Bearing(arrow.rectTransform.anchoredPosition.x, arrow.rectTransform.anchoredPosition.y));
 		PlayerController monster = UnityEngine.Object.FindObjectOfType<PlayerController>();
 		if (arrows.Length > 0 && monster != null)
-			sb.Append("monster facing: ").AppendLine(Bearing(monster.GetControllerTransform().forward.x, monster.GetControllerTransform().forward.z));
+		{
+			Vector3 facing = monster.GetControllerTransform().forward;
+			sb.Append("monster facing: ").AppendLine(Bearing(facing.x, facing.z));
+		}
 		return sb.ToString().TrimEnd();
 	}
 
