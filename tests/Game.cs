@@ -25,6 +25,21 @@ public abstract class Game : IDisposable
 
 	protected string Do(string command) => player.Execute(command);
 
+	// Boots (or reboots) to the start screen and answers the first-start popups.
+	protected void Home(bool restart = false)
+	{
+		if (restart) Restart(); else Start();
+		Do("wait 4");
+		Do("press WhatsNewCloseBtn");
+		Do("press ConsentNoBtn");
+	}
+
+	// Holds left for a moment: the run starts.
+	protected void Play() { Do("key LeftArrow"); Do("release LeftArrow"); }
+
+	// The run's monster.
+	protected static PlayerController Monster() => UnityEngine.Object.FindObjectOfType<GameController>().GetComponentInChildren<PlayerController>();
+
 	// The text of the active object with this name, or null.
 	protected static string TextOf(string name)
 	{

@@ -8,18 +8,6 @@ using Xunit;
 // The menus played as a player would: boot to the start screen, run, die, read what shows.
 public abstract class MenuGame : Game
 {
-	// Boots (or reboots) to the start screen and answers the first-start popups.
-	protected void Home(bool restart = false)
-	{
-		if (restart) Restart(); else Start();
-		Do("wait 4");
-		Do("press WhatsNewCloseBtn");
-		Do("press ConsentNoBtn");
-	}
-
-	// Holds left for a moment: the run starts.
-	protected void Play() { Do("key LeftArrow"); Do("release LeftArrow"); }
-
 	// The run ends with this score (the monster's hearts gone); the game-over screen follows.
 	protected void Die(int score = 0)
 	{
@@ -27,8 +15,6 @@ public abstract class MenuGame : Game
 		GameData.playerHealth = 0f;
 		Do("wait 5");
 	}
-
-	protected static PlayerController Monster() => Object.FindObjectsOfType<PlayerController>().First(p => p.transform.parent != null && p.GetComponentInParent<GameController>() != null);
 
 	protected static PlayerController[] Characters() => Object.FindObjectOfType<GameController>().GetCharacterPrefabs();
 }

@@ -15,19 +15,13 @@ public abstract class MinigameGame : Game
 	// under the portal transition and the minigame's scene loads over it.
 	protected void EnterPortal<T>() where T : Portal
 	{
-		Start();
-		Do("wait 4");
-		Do("press WhatsNewCloseBtn");
-		Do("press ConsentNoBtn");
-		Do("key LeftArrow");
-		Do("release LeftArrow");
+		Home();
+		Play();
 		Transform monster = Monster().transform;
 		UnityEngine.Object.FindObjectOfType<T>().transform.parent.position = monster.position + Vector3.forward * 8f;
 		Do("wait 1.5");
 		stoppedAt = monster.position;
 	}
-
-	protected static PlayerController Monster() => UnityEngine.Object.FindObjectsOfType<PlayerController>().First(p => p.GetComponentInParent<GameController>() != null);
 
 	protected static bool InMinigame => SceneManager.sceneCount > 1;
 

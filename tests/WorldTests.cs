@@ -9,23 +9,15 @@ public class WorldTests : Game
 {
 	// Boots to the start screen as the first character that fits (owned) and answers the
 	// first-start popups.
-	private void Home(System.Func<PlayerController, bool> which = null)
+	private void HomeAs(System.Func<PlayerController, bool> which)
 	{
 		Start();
-		if (which != null)
-		{
-			Do("wait 4");
-			string id = Character(which).unlockReferenceName;
-			SaveData.UnlockCharacter(id);
-			SaveData.CurrentCharacter = id;
-			Restart();
-		}
 		Do("wait 4");
-		Do("press WhatsNewCloseBtn");
-		Do("press ConsentNoBtn");
+		string id = Character(which).unlockReferenceName;
+		SaveData.UnlockCharacter(id);
+		SaveData.CurrentCharacter = id;
+		Home(restart: true);
 	}
-
-	private static PlayerController Monster() => Object.FindObjectOfType<GameController>().GetComponentInChildren<PlayerController>();
 
 	private static PlayerController Character(System.Func<PlayerController, bool> which) => Object.FindObjectOfType<GameController>().GetCharacterPrefabs().First(which);
 
@@ -67,13 +59,6 @@ public class WorldTests : Game
 			Do("press RearDamageTutorialBtn");
 			Do("press RampageBtn");
 		}
-	}
-
-	// A tap of the steering key: the run starts, the monster walks on up its road.
-	private void Play()
-	{
-		Do("key LeftArrow");
-		Do("release LeftArrow");
 	}
 
 	// A standing building some way off the monster.
@@ -128,13 +113,13 @@ public class WorldTests : Game
 	[Fact]
 	public void FantasyPumpkinAndCowCharactersRunTheirOwnWorldsAndCounts()
 	{
-		Home(c => c.environment == PlayerController.Environment.FANTASY);
+		HomeAs(c => c.environment == PlayerController.Environment.FANTASY);
 		Assert.True(Shows("FantasyWorld") && !Shows("CityWorld"));
 		Hold("LeftArrow", 0.3f);
 		while (GameData.score == 0 && Time.time < 100f) Hunt<Coin>();
 		Assert.All(Object.FindObjectsOfType<GroundPiece>(), g => Assert.StartsWith("Fantasy", g.name));
 
-		Home(c => c.CanSpawnPumpkins);
+		HomeAs(c => c.CanSpawnPumpkins);
 		Assert.True(Shows("CityWorld") && !Shows("FantasyWorld"));
 		Hold("LeftArrow", 0.3f);
 		while (GameData.pumpkinScore == 0 && Time.time < 100f) Hunt<Pumpkin>();
@@ -145,7 +130,7 @@ public class WorldTests : Game
 		Assert.Equal("BEST " + pumpkins, TextOf("BestScoreTxt"));
 
 		overAt = 0f;
-		Home(c => c.CanSpawnCows);
+		HomeAs(c => c.CanSpawnCows);
 		Hold("LeftArrow", 0.3f);
 		while (overAt == 0f && Time.time < 300f) Hunt<PropPiece>(p => p.IsCow && p.transform.parent.name == "Props");
 		Assert.True(GameData.cowScore > 0);
@@ -299,7 +284,7 @@ public class WorldTests : Game
 		Assert.Contains("Tank(Clone)", Watch(6f));
 		Assert.NotEmpty(army.activeHelicopters);
 
-		Home(c => c.CanSpawnPumpkins);
+		HomeAs(c => c.CanSpawnPumpkins);
 		Play();
 		army = Object.FindObjectOfType<VehicleManager>();
 		Assert.Equal(new[] { "Ghost(Clone)" }, Watch(4f));
@@ -339,7 +324,7 @@ public class WorldTests : Game
 	[Fact]
 	public void TilesFitTheirNeighboursAndStreamAroundTheMonster()
 	{
-		Home(c => c.environment == PlayerController.Environment.FANTASY);
+		HomeAs(c => c.environment == PlayerController.Environment.FANTASY);
 		GameController gc = Object.FindObjectOfType<GameController>();
 		List<TileData> city = gc.cityManager.tileLoader.tileInfo, fantasy = gc.fantasyManager.tileLoader.tileInfo;
 		Assert.True(gc.cityManager.TileFits(true, 1, -1, 1, -1, city[1]));
