@@ -49,6 +49,18 @@ public abstract class Game : IDisposable
 
 	protected static bool Shows(string name) => GameObject.Find(name) != null;
 
+	// What the game wrote to its log (analytics events included) while the action ran.
+	protected static string Logged(Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		Debug.Quiet = false;
+		try { action(); }
+		finally { Debug.Quiet = true; Console.SetOut(console); }
+		return log.ToString();
+	}
+
 	// The purchase name the game's IAP table gives the character whose name ends so.
 	protected static string Sku(string ending) => IAPs.InAppPurchases.First(p => p.name.EndsWith(ending)).name;
 

@@ -13,17 +13,10 @@ public class LevelExportTests : Game
 	[Fact]
 	public void ExportedTilesLoadBackAsBuilt()
 	{
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		Debug.Quiet = false;
-		Start("LevelExport");
-		Do("wait 1");
-		Debug.Quiet = true;
-		Console.SetOut(console);
+		string output = Logged(() => { Start("LevelExport"); Do("wait 1"); });
 
 		LevelExporter exporter = UnityEngine.Object.FindObjectOfType<LevelExporter>();
-		string json = output.ToString().Split('\n').Single(l => l.StartsWith("{\"Tiles\":[{\"Name\":\"" + exporter.tiles[0].name + "\""));
+		string json = output.Split('\n').Single(l => l.StartsWith("{\"Tiles\":[{\"Name\":\"" + exporter.tiles[0].name + "\""));
 		Assert.True(AVFile.Exists("Assets/Resources/JSON/LevelDataCity.json"));
 		string resources = Resources.Folder;
 		Resources.Folder = Path.Combine(data, "Assets", "Resources");

@@ -39,18 +39,6 @@ public abstract class MinigameGame : Game
 			else Do("wait 0.03");
 		}
 	}
-
-	// What the game wrote to its log (analytics events included) while the action ran.
-	protected static string Logged(Action action)
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		Debug.Quiet = false;
-		try { action(); }
-		finally { Debug.Quiet = true; Console.SetOut(console); }
-		return log.ToString();
-	}
 }
 
 public class MinigameTests : MinigameGame
