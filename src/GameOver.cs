@@ -150,6 +150,8 @@ public class GameOver : Menu
 	public void ReplayBtn_OnClick()
 	{
 		MenuManager.Instance.RestartGame();
+		// The start screen's frame, which puts the score, counts, threat and zoom back to their start.
+		this.gameController.MyUpdate(false);
 		MenuManager.Instance.startScreen.StartGame();
 	}
 

@@ -1,5 +1,6 @@
 // J1 boot, J2 start screen, J5 pause, J6 settings, J7 game over, and the rules they rest on.
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -32,6 +33,8 @@ public class MenuTests : MenuGame
 		Do("wait 2");
 		Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
 		Assert.True(Shows("StartScreen"));
+		// The game-wide mute that AudioManager starts with is lifted once the scene runs.
+		Assert.False((bool)typeof(AudioManager).GetField("muted", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
 	}
 
 	[Fact]
@@ -131,6 +134,8 @@ public class MenuTests : MenuGame
 		Assert.True(Shows("HatchBtn"));
 		Do("press ReplayBtn");
 		Assert.True(Shows("HUD") && !Shows("StartScreen"));
+		// The replay starts from nothing, as a run from the start screen does; a run's first frame puts threat at 1.
+		Assert.Equal((0, 1f), (GameData.score, GameData.threatLevel));
 		Die();
 		Assert.Equal("$" + GameData.score.ToString("N0"), TextOf("FinalScoreTxt"));
 		Assert.Equal("BEST $" + best, TextOf("BestScoreTxt"));
