@@ -6,5 +6,6 @@ public static class GameScene
 	{
 		GameWorld world = GameWorld.Build(amazon);
 		GamePortals.Build(world, GameUi.Build(world, amazon));
+		Kit.Add<AudioEnabler>("AudioEnabler");
 	}
 }
