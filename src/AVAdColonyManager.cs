@@ -101,7 +101,7 @@ public class AVAdColonyManager : MonoBehaviour
 
 	private void VideoWatched(string zoneId, bool success, string name, int amount)
 	{
-        if (OnVideoWatched != null)
+        if (success && OnVideoWatched != null)
         {
             Debug.Log("VIDEO WATCHEDDDDD 2 " + m_lastZone);
             OnVideoWatched(m_lastZone);

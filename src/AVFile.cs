@@ -16,7 +16,13 @@ public class AVFile
     }
 
     public static string ReadAllText(string path) {
+        if (m_FakeFileIO.ContainsKey(path)) {
+            return m_FakeFileIO[path];
+        }
         TextAsset _file = Resources.Load(path) as TextAsset;
+        if (_file == null) {
+            return null;
+        }
         Debug.Log(_file.text);
         return _file.text;
     }

@@ -20,7 +20,7 @@ public class AVMathFunctions
 
         for (int i = 0; i < len; i++)
         {
-            if ((len - i) % 3 == 0 && i != 0)
+            if ((len - i) % 3 == 0 && i != 0 && num != "-")
             {
                 num += seperater;
             }

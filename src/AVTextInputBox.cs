@@ -110,6 +110,7 @@ public class AVTextInputBox : MonoBehaviour
 			PanelParent.SetActive(true);
 			MainTextLabel.text = message.Title;
 			InputTextField.text = message.DefaultText;
+			InputTextField.characterLimit = Mathf.Max(0, message.MaxLength);
 
 			// OK shows only the OK button and YES_NO shows only the close button. Other types keep
 			// whichever buttons the previous dialog left visible.

@@ -30,7 +30,9 @@ public class LevelExporter : MonoBehaviour
             _s.Append("}");
 
             Debug.Log(_s.ToString());
-            AVFile.WriteAllText("Assets/Resources/JSON/LevelDataCity.json", _s.ToString());
+            // Each chunk of MAX_PER_FILE tiles goes to a file of its own: LevelDataCity.json, then LevelDataCity1.json, ...
+            string _part = x == 0 ? "" : (x / MAX_PER_FILE).ToString();
+            AVFile.WriteAllText("Assets/Resources/JSON/LevelDataCity" + _part + ".json", _s.ToString());
         }
     }
 }

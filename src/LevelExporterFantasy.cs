@@ -30,7 +30,9 @@ public class LevelExporterFantasy : MonoBehaviour
             _s.Append("}");
 
             Debug.Log(_s.ToString());
-            AVFile.WriteAllText("Assets/Resources/JSON/LevelDataFantasy.json", _s.ToString());
+            // Each chunk of MAX_PER_FILE tiles goes to a file of its own: LevelDataFantasy.json, then LevelDataFantasy1.json, ...
+            string _part = x == 0 ? "" : (x / MAX_PER_FILE).ToString();
+            AVFile.WriteAllText("Assets/Resources/JSON/LevelDataFantasy" + _part + ".json", _s.ToString());
         }
     }
 }

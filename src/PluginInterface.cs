@@ -186,10 +186,10 @@ public class PluginInterface
             if (PluginInterface.unityAdsInstance == null)
             {
                 PluginInterface.unityAdsInstance = new GameObject().AddComponent<UnityAdsManager>();
+                PluginInterface.unityAdsInstance.Create();
             }
             PluginInterface.unityAdsInstance.gameObject.name = "AVUnityManager";
             UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)PluginInterface.unityAdsInstance.gameObject);
-            PluginInterface.unityAdsInstance.Create();
             return PluginInterface.unityAdsInstance;
         }
     }
@@ -676,6 +676,7 @@ public class PluginInterface
         {
             AVHouseAdSlot avHouseAdSlot = new AVHouseAdSlot();
             avHouseAdSlot.Name = slot;
+            if (this.m_AdSlots == null) this.m_AdSlots = new List<AVHouseAdSlot>();
             if (this.m_AdSlots != null)
             {
                 foreach (AVHouseAdSlot avHouseAdSlot2 in this.m_AdSlots)
@@ -887,7 +888,7 @@ public class PluginInterface
         {
             AVHouseAd avHouseAd = new AVHouseAd();
             string attribute1 = reader.GetAttribute("updatetime");
-            if (attribute1 != string.Empty)
+            if (!string.IsNullOrEmpty(attribute1))
                 avHouseAd.updateTime = int.Parse(attribute1);
             avHouseAd.slotId = reader.GetAttribute("slotid");
             avHouseAd.adURL = reader.GetAttribute("adurl");
@@ -896,11 +897,11 @@ public class PluginInterface
             if (attribute2 == "true")
                 avHouseAd.HD = true;
             string attribute3 = reader.GetAttribute("x");
-            if (attribute3 != string.Empty)
-                avHouseAd.x = float.Parse(attribute3);
+            if (!string.IsNullOrEmpty(attribute3))
+                avHouseAd.x = float.Parse(attribute3, System.Globalization.CultureInfo.InvariantCulture);
             string attribute4 = reader.GetAttribute("y");
-            if (attribute4 != string.Empty)
-                avHouseAd.y = float.Parse(attribute4);
+            if (!string.IsNullOrEmpty(attribute4))
+                avHouseAd.y = float.Parse(attribute4, System.Globalization.CultureInfo.InvariantCulture);
             string attribute5 = reader.GetAttribute("active");
             if (attribute5 == "1")
             {
@@ -1261,13 +1262,13 @@ public class PluginInterface
             if (when.CompareTo(DateTime.Now.AddMinutes(1.0)) > 0 && when != DateTime.MinValue)
             {
                 Debug.Log("Call Native Notification code");
-                this.nativeManager.Call("startNotification", string.Empty + GetTime(when), title, contents, 0);
+                this.nativeManager.Call("startNotification", GetTime(when).ToString(System.Globalization.CultureInfo.InvariantCulture), title, contents, 0);
             }
         }
 
         private double GetTime(DateTime when)
         {
-            return (when - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+            return (when.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
         }
 
         public override void OpenStoreToRate()
@@ -1346,7 +1347,7 @@ public class PluginInterface
 
         public void VideoComplete(UnityEngine.Advertisements.ShowResult zoneId)
         {
-            if (this.OnVideoWatched != null)
+            if (zoneId == UnityEngine.Advertisements.ShowResult.Finished && this.OnVideoWatched != null)
                 this.OnVideoWatched(this.m_lastZone);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using SimpleJSON;
 using UnityEngine;
@@ -110,8 +111,8 @@ public class REUtility
             for (int i = 0; i < array.Length; i++)
             {
                 Collider collider = array[i];
-                minBounds = Vector3.Min(minBounds, collider.bounds.min);
-                maxBounds = Vector3.Max(maxBounds, collider.bounds.max);
+                minBounds = i == 0 ? collider.bounds.min : Vector3.Min(minBounds, collider.bounds.min);
+                maxBounds = i == 0 ? collider.bounds.max : Vector3.Max(maxBounds, collider.bounds.max);
             }
         }
     }
@@ -180,7 +181,7 @@ public class REUtility
             builder.Append("\"");
             builder.Append(key);
             builder.Append("\":\"");
-            builder.Append(value);
+            builder.Append(value.Replace("\\", "\\\\").Replace("\"", "\\\""));
             builder.Append("\"");
         }
 
@@ -197,7 +198,7 @@ public class REUtility
             builder.Append("\"");
             builder.Append(key);
             builder.Append("\":");
-            builder.Append(value);
+            builder.Append(value.ToString(CultureInfo.InvariantCulture));
         }
 
         public static void AppendKeyValueJSONPair(string key, Vector3 value, StringBuilder builder)
@@ -219,7 +220,7 @@ public class REUtility
 
         public static string Vec3ToJSON(Vector3 vec)
         {
-            return "\"" + vec.x.ToString("F2") + "," + vec.y.ToString("F2") + "," + vec.z.ToString("F2") + "\"";
+            return "\"" + vec.x.ToString("F2", CultureInfo.InvariantCulture) + "," + vec.y.ToString("F2", CultureInfo.InvariantCulture) + "," + vec.z.ToString("F2", CultureInfo.InvariantCulture) + "\"";
         }
 
         public static Vector3 JSONToVec3(string jsonString)
@@ -228,7 +229,7 @@ public class REUtility
             {
                 ','
             });
-            return new Vector3(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]));
+            return new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture));
         }
     }
 }

@@ -9,6 +9,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using SimpleJSON;
 using UnityEngine;
 
@@ -597,12 +598,12 @@ public class TileData {
 		//constructor
 		public GroundData (JSONNode jsonNode, float rot) {
 			this.name = jsonNode["Name"];
-			this.location = new Vector3(float.Parse(jsonNode["X"]), float.Parse(jsonNode["Y"]), float.Parse(jsonNode["Z"]));
-			this.rotation = new Vector3(float.Parse(jsonNode["RX"]), float.Parse(jsonNode["RY"]), float.Parse(jsonNode["RZ"]));
+			this.location = new Vector3(float.Parse(jsonNode["X"], CultureInfo.InvariantCulture), float.Parse(jsonNode["Y"], CultureInfo.InvariantCulture), float.Parse(jsonNode["Z"], CultureInfo.InvariantCulture));
+			this.rotation = new Vector3(float.Parse(jsonNode["RX"], CultureInfo.InvariantCulture), float.Parse(jsonNode["RY"], CultureInfo.InvariantCulture), float.Parse(jsonNode["RZ"], CultureInfo.InvariantCulture));
 			this.rotation.x = ClampRotation(this.rotation.x);
 			this.rotation.y = ClampRotation(this.rotation.y);
 			this.rotation.z = ClampRotation(this.rotation.z);
-			this.scale = new Vector3(float.Parse(jsonNode["SX"]), float.Parse(jsonNode["SY"]), float.Parse(jsonNode["SZ"]));
+			this.scale = new Vector3(float.Parse(jsonNode["SX"], CultureInfo.InvariantCulture), float.Parse(jsonNode["SY"], CultureInfo.InvariantCulture), float.Parse(jsonNode["SZ"], CultureInfo.InvariantCulture));
 		}
 
 		//helper
@@ -629,9 +630,9 @@ public class TileData {
 		//constructor
 		public BuildingData (JSONNode jsonNode) {
 			this.name = jsonNode["Name"];
-			this.location = new Vector3(float.Parse(jsonNode["X"]), float.Parse(jsonNode["Y"]), float.Parse(jsonNode["Z"]));
-			this.rotation = new Vector3(float.Parse(jsonNode["RX"]), float.Parse(jsonNode["RY"]), float.Parse(jsonNode["RZ"]));
-			this.scale = new Vector3(float.Parse(jsonNode["SX"]), float.Parse(jsonNode["SY"]), float.Parse(jsonNode["SZ"]));
+			this.location = new Vector3(float.Parse(jsonNode["X"], CultureInfo.InvariantCulture), float.Parse(jsonNode["Y"], CultureInfo.InvariantCulture), float.Parse(jsonNode["Z"], CultureInfo.InvariantCulture));
+			this.rotation = new Vector3(float.Parse(jsonNode["RX"], CultureInfo.InvariantCulture), float.Parse(jsonNode["RY"], CultureInfo.InvariantCulture), float.Parse(jsonNode["RZ"], CultureInfo.InvariantCulture));
+			this.scale = new Vector3(float.Parse(jsonNode["SX"], CultureInfo.InvariantCulture), float.Parse(jsonNode["SY"], CultureInfo.InvariantCulture), float.Parse(jsonNode["SZ"], CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -642,9 +643,9 @@ public class TileData {
 		//constructor
 		public PropData (JSONNode jsonNode) {
 			this.name = jsonNode["Name"];
-			this.location = new Vector3(float.Parse(jsonNode["X"]), float.Parse(jsonNode["Y"]), float.Parse(jsonNode["Z"]));
-			this.rotation = new Vector3(float.Parse(jsonNode["RX"]), float.Parse(jsonNode["RY"]), float.Parse(jsonNode["RZ"]));
-			this.scale = new Vector3(float.Parse(jsonNode["SX"]), float.Parse(jsonNode["SY"]), float.Parse(jsonNode["SZ"]));
+			this.location = new Vector3(float.Parse(jsonNode["X"], CultureInfo.InvariantCulture), float.Parse(jsonNode["Y"], CultureInfo.InvariantCulture), float.Parse(jsonNode["Z"], CultureInfo.InvariantCulture));
+			this.rotation = new Vector3(float.Parse(jsonNode["RX"], CultureInfo.InvariantCulture), float.Parse(jsonNode["RY"], CultureInfo.InvariantCulture), float.Parse(jsonNode["RZ"], CultureInfo.InvariantCulture));
+			this.scale = new Vector3(float.Parse(jsonNode["SX"], CultureInfo.InvariantCulture), float.Parse(jsonNode["SY"], CultureInfo.InvariantCulture), float.Parse(jsonNode["SZ"], CultureInfo.InvariantCulture));
 		}
 	}
 }

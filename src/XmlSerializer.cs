@@ -1,7 +1,8 @@
 /*
  * Writes an object of any type T to a file as XML and reads it back, using
  * System.Xml.Serialization.XmlSerializer. This class shares that name, so the inner serializer is
- * always written fully qualified. Serialize creates the file if needed and then truncates it.
+ * always written fully qualified. Serialize creates the file if needed and then truncates it; it
+ * returns false when the object could not be written, and the file is then left empty or partial.
  * Deserialize returns default(T) when the file is absent or reading fails.
  */
 using System;
@@ -32,6 +33,7 @@ public class XmlSerializer
 				}
 				catch (Exception)
 				{
+					return false;
 				}
 				return true;
 			}

@@ -1,6 +1,7 @@
 // What every test starts from: a fresh engine and data folder, the game's scenes built by the
 // host's own builders, and the host's commands to play them.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -14,6 +15,9 @@ public abstract class Game : IDisposable
 {
 	protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	protected Player player;
+	// A test may play a device of another culture or time zone; both are set back afterwards.
+	private readonly CultureInfo culture = CultureInfo.CurrentCulture;
+	private readonly string zone = Environment.GetEnvironmentVariable("TZ");
 
 	protected Game() { Debug.Quiet = true; }
 
@@ -68,6 +72,9 @@ public abstract class Game : IDisposable
 	{
 		Exception[] errors = Engine.Exceptions.ToArray();
 		Engine.Reset();
+		CultureInfo.CurrentCulture = culture;
+		Environment.SetEnvironmentVariable("TZ", zone);
+		TimeZoneInfo.ClearCachedData();
 		if (Directory.Exists(data)) Directory.Delete(data, true);
 		Assert.Empty(errors);
 	}

@@ -1,7 +1,9 @@
 // J15 Level export: the export scene's JSON, put where the exporter stores it and read by the city
-// loader, gives back the built tiles; and the rule a turned tile rests on.
+// loader, gives back the built tiles (on a device whose numbers take a decimal comma too); an
+// export of more than fifty tiles keeps them all; and the rule a turned tile rests on.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using SimpleJSON;
@@ -13,11 +15,12 @@ public class LevelExportTests : Game
 	[Fact]
 	public void ExportedTilesLoadBackAsBuilt()
 	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		string output = Logged(() => { Start("LevelExport"); Do("wait 1"); });
 
 		LevelExporter exporter = UnityEngine.Object.FindObjectOfType<LevelExporter>();
 		string json = output.Split('\n').Single(l => l.StartsWith("{\"Tiles\":[{\"Name\":\"" + exporter.tiles[0].name + "\""));
-		Assert.True(AVFile.Exists("Assets/Resources/JSON/LevelDataCity.json"));
+		Assert.Equal(json, AVFile.ReadAllText("Assets/Resources/JSON/LevelDataCity.json"));
 		string resources = Resources.Folder;
 		Resources.Folder = Path.Combine(data, "Assets", "Resources");
 		Directory.CreateDirectory(Path.Combine(Resources.Folder, "JSON"));
@@ -42,6 +45,18 @@ public class LevelExportTests : Game
 			Same(tile.GetComponentsInChildren<BuildingPiece>().Select(p => (p.name, p.transform)), read.buildingInfo.Select(p => (p.name, p.location, p.rotation, p.scale)));
 			Same(tile.GetComponentsInChildren<PropPiece>().Select(p => (p.name, p.transform)), read.propInfo.Select(p => (p.name, p.location, p.rotation, p.scale)));
 		}
+	}
+
+	// Fifty tiles a file: the first file is the one the loader reads, the rest follow it numbered.
+	[Fact]
+	public void AnExportOfMoreThanFiftyTilesKeepsEveryTile()
+	{
+		Start("LevelExport");
+		LevelExporterFantasy exporter = UnityEngine.Object.FindObjectOfType<LevelExporterFantasy>();
+		exporter.tiles = Enumerable.Repeat(exporter.tiles[0], 60).ToList();
+		Do("wait 1");
+		Assert.Equal(50, JSONNode.Parse(AVFile.ReadAllText("Assets/Resources/JSON/LevelDataFantasy.json"))["Tiles"].Count);
+		Assert.Equal(10, JSONNode.Parse(AVFile.ReadAllText("Assets/Resources/JSON/LevelDataFantasy1.json"))["Tiles"].Count);
 	}
 
 	private static void Same(IEnumerable<(string, Transform)> built, IEnumerable<(string, Vector3, Vector3, Vector3)> read)

@@ -1,5 +1,6 @@
 // J17: what SaveData writes outlives a restart; J18: the helpers' rules.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using SimpleJSON;
@@ -43,9 +44,10 @@ public class SavedProgressTests : Game
 	}
 }
 
-public class HelperTests
+public class HelperTests : Game
 {
 	public class Data { public int Coins; public string Name; }
+	public class Broken { public int Coins { get => throw new InvalidOperationException(); set { } } }
 
 	[Fact]
 	public void XmlSerializerRoundTripsAndAnswersDefaultForNoFile()
@@ -56,6 +58,7 @@ public class HelperTests
 		Data back = XmlSerializer.Deserialize<Data>(path);
 		Assert.Equal(3, back.Coins);
 		Assert.Equal("short", back.Name);
+		Assert.False(XmlSerializer.Serialize(new Broken(), path));
 		File.Delete(path);
 		Assert.Null(XmlSerializer.Deserialize<Data>(path));
 	}
@@ -76,9 +79,11 @@ public class HelperTests
 		Assert.Equal(1f, b.y, 3);
 	}
 
+	// Written and read back on a device whose numbers take a decimal comma.
 	[Fact]
 	public void JsonPairsReadBackAsTheTileDataReadsThem()
 	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		StringBuilder sb = new StringBuilder("{");
 		REUtility.JSONParsing.AppendKeyValueJSONPair("name", "Tower", sb);
 		sb.Append(',');
@@ -97,6 +102,16 @@ public class HelperTests
 		Assert.Equal(new Vector3(10.26f, 0f, -3.5f), REUtility.JSONParsing.SafeParse(node, "pos", Vector3.zero));
 		Assert.True(REUtility.JSONParsing.SafeParse(node, "flip", false));
 		Assert.Equal(4, REUtility.JSONParsing.SafeParse(node, "missing", 4));
+	}
+
+	[Fact]
+	public void ColliderBoundsSpanTheCollidersWhereverTheyLie()
+	{
+		GameObject crate = new GameObject("Crate");
+		crate.transform.position = new Vector3(100f, 50f, 100f);
+		crate.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+		REUtility.CalculateColliderBounds(crate, out Vector3 min, out Vector3 max);
+		Assert.Equal((new Vector3(99f, 49f, 99f), new Vector3(101f, 51f, 101f)), (min, max));
 	}
 
 	[Fact]

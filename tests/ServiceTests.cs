@@ -169,6 +169,13 @@ public class ServiceTests : MenuGame, IDisposable
 		PluginInterface.UnityAdsInstance.NoVideoAvailable += zone => missing = zone;
 		PluginInterface.UnityAdsInstance.ShowVideo("coins");
 		Assert.Equal("coins", missing);
+		// A video the player skipped earns nothing; one watched to the end does.
+		string watched = null;
+		PluginInterface.UnityAdsInstance.OnVideoWatched += zone => watched = zone;
+		PluginInterface.UnityAdsInstance.VideoComplete(UnityEngine.Advertisements.ShowResult.Skipped);
+		Assert.Null(watched);
+		PluginInterface.UnityAdsInstance.VideoComplete(UnityEngine.Advertisements.ShowResult.Finished);
+		Assert.Equal("coins", watched);
 	}
 
 	[Fact]
@@ -192,9 +199,12 @@ public class ServiceTests : MenuGame, IDisposable
 		Assert.Equal(1, Count(service + "isSignedIn()"));
 	}
 
+	// On a device east of UTC too, the plug-in is given seconds since 1970 in UTC.
 	[Fact]
 	public void TheGiftNotificationIsSetADayAheadOnlyFromTheThirdGift()
 	{
+		Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+		TimeZoneInfo.ClearCachedData();
 		Home();
 		SaveData.GiftCount = 2;
 		Do("app pause");
@@ -202,7 +212,7 @@ public class ServiceTests : MenuGame, IDisposable
 		SaveData.GiftCount = 3;
 		Do("app pause");
 		double when = double.Parse(Regex.Match(log.ToString(), @"startNotification\(([0-9.]+),").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
-		Assert.InRange(when - (DateTime.Now.AddDays(1) - new DateTime(1970, 1, 1)).TotalSeconds, -60, 0);
+		Assert.InRange(when - DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds(), -60, 1);
 	}
 
 	[Fact]
