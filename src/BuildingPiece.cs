@@ -110,7 +110,7 @@ public class BuildingPiece : MonoBehaviour
         gameObject.layer = 10;
 
         float _time = 0;
-        while (_time < 5) {
+        while (_time < fallDuration) {
             _time += Time.deltaTime;
             transform.Rotate(new Vector3(0, Mathf.Sin(_time * 50) * 3, 0));
             yield return new WaitForEndOfFrame();

@@ -188,6 +188,12 @@ public class FXManager : MonoBehaviour
             spentRubble.Add(activeRubble[i]);
         }
         activeRubble.Clear();
+
+        for(int i=activePumpkin.Count-1; i >= 0; i--){
+            activePumpkin[i].gameObject.SetActive(false);
+            spentPumpkin.Add(activePumpkin[i]);
+        }
+        activePumpkin.Clear();
 	}
 
 	public void MyUpdate(Vector3 playerLocation)

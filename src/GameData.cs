@@ -76,7 +76,7 @@ public class GameData : MonoBehaviour
 			{
 				return;
 			}
-			if (value > 0f)
+			if (value > 0f && value < GameData.m_playerHealth)
 			{
 				AudioManager.Instance.PlaySound(AudioManager.Instance.painSound, false, 1f);
 			}

@@ -348,8 +348,8 @@ public class HUD : Menu
 		if (GameData.inRampage)
 		{
 			float percent = GameData.rampageTime / GameData.rampageDuration;
-			rageRect.sizeDelta = new Vector2(rageRect.sizeDelta.x, rageBar.sprite.bounds.size.y + rageBarLeft.sprite.bounds.size.y * rageBar.sprite.pixelsPerUnit * percent);
-			rageRect2.sizeDelta = new Vector2(rageRect2.sizeDelta.x, rageBarLeft.sprite.bounds.size.y + rageBarLeft.sprite.bounds.size.y * rageBarLeft.sprite.pixelsPerUnit * percent);
+			rageRect.sizeDelta = new Vector2(rageRect.sizeDelta.x, rageBar.sprite.bounds.size.y * rageBar.sprite.pixelsPerUnit * percent);
+			rageRect2.sizeDelta = new Vector2(rageRect2.sizeDelta.x, rageBarLeft.sprite.bounds.size.y * rageBarLeft.sprite.pixelsPerUnit * percent);
 		}
 		else
 		{

@@ -220,7 +220,7 @@ public class HatchCharacterPanel : MonoBehaviour
 										break;
 								}
 
-								if (current >= random)
+								if (current > random)
 								{
 									charFound = true;
 									characterPos = characterPrefabs[i].unlockReferenceName;

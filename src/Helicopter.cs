@@ -81,6 +81,7 @@ public class Helicopter : Vehicle
 					{
 						Vector3 position = base.transform.position;
 						Vector3 a = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / 3.1415927f, 0f);
+						a.y *= -1f;
 						float y = base.transform.localEulerAngles.y;
 						if (a.y - y > 180f)
 						{
@@ -90,7 +91,6 @@ public class Helicopter : Vehicle
 						{
 							a.y += 360f;
 						}
-						a.y *= -1f;
 						base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, a, Time.deltaTime * this.turnSpeed));
 					}
 				}

@@ -173,7 +173,7 @@ public class LanrotiaCharacterSelectScreen : Menu
 
     public override void MyDisable()
     {
-        base.MyEnable();
+        base.MyDisable();
         if (!GameData.CompileForAmazon)
         {
             PluginInterface.AdmobInstance.HideBanner();

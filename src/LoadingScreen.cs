@@ -11,7 +11,7 @@ public class LoadingScreen : MonoBehaviour
 
   private void OnEnable()
   {
-    back.raycastTarget = false;
+    back.raycastTarget = true;
     Color c = back.color;
     c.a = 1;
     back.color = c;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PhysicsController : MonoBehaviour
 {
-    private void Update()
+    private void FixedUpdate()
     {
         Physics.Simulate(Time.fixedDeltaTime);
     }

@@ -15,14 +15,14 @@ public class PickupDropper : MonoBehaviour
 
     public void DropPickup()
     {
-        float roll = Random.Range(0, 100);
+        float roll = Random.Range(0f, 100f);
 
         float currentDropChance = 0;
 
         for (int i = 0; i < droppablePickups.Length; i++)
         {
             currentDropChance += droppablePickups[i].dropChance;
-            if (roll <= currentDropChance)
+            if (roll < currentDropChance)
             {
                 Instantiate(droppablePickups[i].pickupObj, transform.position, Quaternion.Euler(0, 0, 90));
                 return;

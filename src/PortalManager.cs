@@ -24,6 +24,11 @@ public class PortalManager : MonoBehaviour
         SceneManager.activeSceneChanged += SceneChanged;
     }
 
+    void OnDestroy()
+    {
+        SceneManager.activeSceneChanged -= SceneChanged;
+    }
+
     private void SceneChanged(Scene scene1, Scene scene2)
     {
         if (scene2.name == gameSceneName)
@@ -97,7 +102,7 @@ public class PortalManager : MonoBehaviour
     {
         foreach (GameObject spawnObj in portalsToSpawn)
         {
-            if (Random.Range(0, 100) <= portalSpawnChance)
+            if (Random.Range(0, 100) < portalSpawnChance)
             {
                 RandomlyPosition(spawnObj, 1000);
                 spawnObj.GetComponentInChildren<Portal>().ResetPortal();

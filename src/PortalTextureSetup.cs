@@ -20,4 +20,12 @@ public class PortalTextureSetup : MonoBehaviour
     {
 
     }
+
+    void OnDestroy()
+    {
+        if (portalCamera.targetTexture != null)
+        {
+            portalCamera.targetTexture.Release();
+        }
+    }
 }

@@ -19,10 +19,11 @@ public class RotateTexture : MonoBehaviour
         return ret;
     }
 
-    private void Update()
+    private void Start()
     {
         Color32[] pix = image.GetPixels32();
         pix = RotateMatrix(pix, image.width);
         image.SetPixels32(pix);
+        image.Apply();
     }
 }

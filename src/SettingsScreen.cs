@@ -34,6 +34,7 @@ public class SettingsScreen : Menu
         SaveData.DestroyBuildingTutorial2 = false;
         SaveData.RampageTutorial = false;
         SaveData.RearDamageTutorial = false;
+        SaveData.TurnTutorial = false;
     }
 
     public void UpdateConsent_OnClick()

@@ -432,11 +432,12 @@ public class Tile : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Stops any running SpawnItems at its next loop check, then resets every building and prop
-	/// placed so far. The piece lists themselves are left as they are.
+	/// Stops any running SpawnItems, then resets every building and prop placed so far. The piece
+	/// lists themselves are left as they are.
 	/// </summary>
 	public void ResetTile () {
 		alive = false;
+		StopAllCoroutines();
 		for (int i = 0; i < buildings.Count; i++) {
 			buildings[ i ].Reset();
 		}

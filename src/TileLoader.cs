@@ -272,6 +272,7 @@ public abstract class TileLoader : MonoBehaviour
         for (int i = 0; i < t.props.Count; i++)
         {
             PropPiece gp = t.props[i];
+            gp.DisableCollider();
             recycleDictionary[gp.name].Add(gp.gameObject);
 
             gp.transform.parent = transform;

@@ -503,6 +503,14 @@ public class VehicleManager : MonoBehaviour
             }
         }
 
+        for (int x = 0; x < activeGhostVehicles.Count; x++)
+        {
+            if ((location - activeGhostVehicles[x].transform.position).magnitude < 6)
+            {
+                return true;
+            }
+        }
+
         return false;
     }
 }

@@ -116,6 +116,17 @@ public class MinigameRuleTests : MinigameGame
 		Assert.Contains(bars(), v => v == 7f || v == 12f);
 	}
 
+	// A pickup drops as often as its chance says: one with no chance never does.
+	[Fact]
+	public void APickupWithNoChanceNeverDrops()
+	{
+		Start();
+		PickupDropper dropper = new GameObject("Robot").AddComponent<PickupDropper>();
+		Kit.Set(dropper, "droppablePickups", new[] { new PickupDropper.PickupDrop { pickupObj = new GameObject("Ammo"), dropChance = 0f } });
+		for (int i = 0; i < 1000; i++) dropper.DropPickup();
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Ammo("));
+	}
+
 	[Fact]
 	public void AFallEndsTheMinigameLoggedAndTheRunGoesOnWhereItStoppedPastAClosedPortal()
 	{

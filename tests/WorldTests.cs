@@ -349,6 +349,22 @@ public class WorldTests : Game
 		Assert.True(places.Count > 9);
 	}
 
+	// A tile recycled while still placing its pieces and set up again at once (as a tile left
+	// behind and the next one ahead in the same frame) holds only its new layout.
+	[Fact]
+	public void ATileSetUpAgainWhileStillPlacingHoldsOnlyItsNewLayout()
+	{
+		Home();
+		WorldManager world = Object.FindObjectOfType<GameController>().cityManager;
+		Tile tile = world.tileLoader.GetTile(new TileLocation(3, 3), world.transform, world.tiles, false, false, world);
+		Do("wait 1");
+		world.tileLoader.RecycleTile(tile);
+		Assert.Same(tile, world.tileLoader.GetTile(new TileLocation(3, 3), world.transform, world.tiles, true, false, world));
+		Do("wait 4");
+		TileData td = tile.GetTileData();
+		Assert.Equal((td.groundInfo.Count, td.buildingInfo.Count, td.propInfo.Count), (tile.groundPieces.Count, tile.buildings.Count, tile.props.Count));
+	}
+
 	// A coin recycled twice (collected, then recycled with its tile) is handed out once.
 	[Fact]
 	public void ACoinRecycledTwiceIsHandedOutOnce()
