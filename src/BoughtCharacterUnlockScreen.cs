@@ -107,7 +107,7 @@ public class BoughtCharacterUnlockScreen : Menu
 			newMonster.transform.localRotation = Quaternion.Euler(0, 180f, 0);
 			newMonster.transform.localScale = Vector3.zero;
 			
-			SetLayerRecursively(newMonster.gameObject, 19);
+			SetLayerRecursively(newMonster.gameObject, GameLayers.CHARACTER_SELECT_LAYER);
 
 			string purchaseId = temp.unlockReferenceName;
 
@@ -136,7 +136,7 @@ public class BoughtCharacterUnlockScreen : Menu
 				previousMonster2.transform.localRotation = Quaternion.Euler(0, 180f, 0);
 				previousMonster2.transform.localScale = Vector3.zero;
 				
-				SetLayerRecursively(previousMonster2.gameObject, 19);
+				SetLayerRecursively(previousMonster2.gameObject, GameLayers.CHARACTER_SELECT_LAYER);
 				
 				iTween.ScaleTo(previousMonster2, args2);
 				

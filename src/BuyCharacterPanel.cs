@@ -80,7 +80,7 @@ public class BuyCharacterPanel : MonoBehaviour
         temp.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 
         temp.transform.Rotate(17, 180, 0);
-        SetLayerRecursively(temp.gameObject, 19);
+        SetLayerRecursively(temp.gameObject, GameLayers.CHARACTER_SELECT_LAYER);
 
         time = 0;
         currentChar = temp;
@@ -97,7 +97,7 @@ public class BuyCharacterPanel : MonoBehaviour
             currentChar2.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 
             currentChar2.transform.Rotate(17, 180, 0);
-            SetLayerRecursively(currentChar2.gameObject, 19);
+            SetLayerRecursively(currentChar2.gameObject, GameLayers.CHARACTER_SELECT_LAYER);
         }
 
         line1.text = string.Empty;

@@ -238,7 +238,7 @@ public class HatchCharacterPanel : MonoBehaviour
 			monster.transform.localPosition = new Vector3(0, 0.67f, 0);
 			monster.transform.localRotation = Quaternion.Euler(0, 180, 0);
 			StartCoroutine(SetScaleNextFrame(monster, Vector3.zero));
-			SetLayerRecursively(monster.gameObject, 19);
+			SetLayerRecursively(monster.gameObject, GameLayers.CHARACTER_SELECT_LAYER);
 			monster.SetActive(false);
 
 			if (SaveData.CharacterUnlocked(characterPos))

@@ -331,7 +331,7 @@ public class LanrotiaCharacterSelectScreen : Menu
         go.transform.Translate(0, -1, 0);
         go.transform.localRotation = Quaternion.Euler(0, 180, 0);
         go.transform.localScale = pc.characterSelectScale;
-        SetLayerRecursively(go.gameObject, 19);
+        SetLayerRecursively(go.gameObject, GameLayers.CHARACTER_SELECT_LAYER);
         monsterObj.name = go.name;
 
         kcc.SetUp();       
@@ -360,7 +360,7 @@ public class LanrotiaCharacterSelectScreen : Menu
                 go2.transform.Translate(0, -1, 0);
                 go2.transform.localRotation = Quaternion.Euler(0, 180, 0);
                 go2.transform.localScale = pc.alsoUnlocks[0].characterSelectScale;
-                SetLayerRecursively(go2.gameObject, 19);
+                SetLayerRecursively(go2.gameObject, GameLayers.CHARACTER_SELECT_LAYER);
 
                 kcc2.SetUp();
             }

@@ -143,7 +143,7 @@ public class TryCharacterPanel : MonoBehaviour
             player.transform.localPosition = new Vector3(0f, -1.25f, 4.5f);
             StartCoroutine(SetScaleNextFrame(player.transform));
             player.transform.Rotate(new Vector3(5f, 160f, 0f));
-            SetLayerRecursively(player.gameObject, 19);
+            SetLayerRecursively(player.gameObject, GameLayers.CHARACTER_SELECT_LAYER);
         }
     }
 
