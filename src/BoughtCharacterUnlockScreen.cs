@@ -98,7 +98,7 @@ public class BoughtCharacterUnlockScreen : Menu
 			
 			string characterId = currentCharacter;
 		
-			PlayerController temp = (PlayerController)Instantiate(gameRoot.GetCharacterPrefabForId(characterId));
+			PlayerController temp = Instantiate(gameRoot.GetCharacterPrefabForId(characterId));
 			GameObject newMonster = temp.gameObject;
 			temp.material.shader = Shader.Find("TorriRo/Mobile/DiffuseTint");
 			
@@ -127,7 +127,7 @@ public class BoughtCharacterUnlockScreen : Menu
 
 			if(temp.alsoUnlocks.Length > 0)
 			{
-				PlayerController temp2 = (PlayerController)Instantiate(temp.alsoUnlocks[0]);
+				PlayerController temp2 = Instantiate(temp.alsoUnlocks[0]);
 				previousMonster2 = temp2.gameObject;
 				temp2.material.shader = Shader.Find("TorriRo/Mobile/DiffuseTint");
 				

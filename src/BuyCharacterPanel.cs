@@ -72,7 +72,7 @@ public class BuyCharacterPanel : MonoBehaviour
 
         GameData.TrialCharacter = pc.unlockReferenceName;
 
-        PlayerController temp = (PlayerController)Instantiate(pc);
+        PlayerController temp = Instantiate(pc);
         temp.material.shader = Shader.Find("TorriRo/Mobile/DiffuseTint");
 
         temp.transform.parent = viewCamera.transform;
@@ -90,7 +90,7 @@ public class BuyCharacterPanel : MonoBehaviour
         if (temp.alsoUnlocks.Length > 0)
         {
             temp.transform.Translate(1, 0, 0);
-            currentChar2 = (PlayerController)Instantiate(temp.alsoUnlocks[0]);
+            currentChar2 = Instantiate(temp.alsoUnlocks[0]);
             currentChar2.material.shader = Shader.Find("TorriRo/Mobile/DiffuseTint");
             currentChar2.transform.parent = viewCamera.transform;
             currentChar2.transform.localPosition = new Vector3(2, -1.2f, 7);
