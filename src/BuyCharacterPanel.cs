@@ -72,25 +72,25 @@ public class BuyCharacterPanel : MonoBehaviour
 
         GameData.TrialCharacter = pc.unlockReferenceName;
 
-        PlayerController temp = Instantiate(pc);
-        temp.material.shader = Shader.Find("TorriRo/Mobile/DiffuseTint");
+        PlayerController character = Instantiate(pc);
+        character.material.shader = Shader.Find("TorriRo/Mobile/DiffuseTint");
 
-        temp.transform.parent = viewCamera.transform;
-        temp.transform.localPosition = new Vector3(0, -1.2f, 5);
-        temp.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        character.transform.parent = viewCamera.transform;
+        character.transform.localPosition = new Vector3(0, -1.2f, 5);
+        character.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 
-        temp.transform.Rotate(17, 180, 0);
-        SetLayerRecursively(temp.gameObject, GameLayers.CHARACTER_SELECT_LAYER);
+        character.transform.Rotate(17, 180, 0);
+        SetLayerRecursively(character.gameObject, GameLayers.CHARACTER_SELECT_LAYER);
 
         time = 0;
-        currentChar = temp;
+        currentChar = character;
 
-        characterNameText.text = temp.characterName;
+        characterNameText.text = character.characterName;
 
-        if (temp.alsoUnlocks.Length > 0)
+        if (character.alsoUnlocks.Length > 0)
         {
-            temp.transform.Translate(1, 0, 0);
-            currentChar2 = Instantiate(temp.alsoUnlocks[0]);
+            character.transform.Translate(1, 0, 0);
+            currentChar2 = Instantiate(character.alsoUnlocks[0]);
             currentChar2.material.shader = Shader.Find("TorriRo/Mobile/DiffuseTint");
             currentChar2.transform.parent = viewCamera.transform;
             currentChar2.transform.localPosition = new Vector3(2, -1.2f, 7);
@@ -103,23 +103,23 @@ public class BuyCharacterPanel : MonoBehaviour
         line1.text = string.Empty;
         line2.text = string.Empty;
         line3.text = string.Empty;
-        if (temp.characterSelectLines.Length > 0)
+        if (character.characterSelectLines.Length > 0)
         {
-            line1.text = temp.characterSelectLines[0];
+            line1.text = character.characterSelectLines[0];
         }
-        if (temp.characterSelectLines.Length > 1)
+        if (character.characterSelectLines.Length > 1)
         {
-            line2.text = temp.characterSelectLines[1];
+            line2.text = character.characterSelectLines[1];
         }
-        if (temp.characterSelectLines.Length > 2)
+        if (character.characterSelectLines.Length > 2)
         {
-            line3.text = temp.characterSelectLines[2];
+            line3.text = character.characterSelectLines[2];
         }
 
         costText.text = currentCharacterIAP.price;
-        if (temp.alsoUnlocks.Length > 0)
+        if (character.alsoUnlocks.Length > 0)
         {
-            characterNameText.text = temp.characterName + " & " + temp.alsoUnlocks[0].characterName;
+            characterNameText.text = character.characterName + " & " + character.alsoUnlocks[0].characterName;
         }
     }
 
