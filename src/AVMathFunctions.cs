@@ -14,19 +14,19 @@ public class AVMathFunctions
     /// </summary>
     public static string NumberCoder(int yourNum, string seperater)
     {
-        string num = string.Empty + yourNum;
-        int len = num.Length;
-        num = string.Empty;
+        string text = string.Empty + yourNum;
+        int len = text.Length;
+        text = string.Empty;
 
         for (int i = 0; i < len; i++)
         {
-            if ((len - i) % 3 == 0 && i != 0 && num != "-")
+            if ((len - i) % 3 == 0 && i != 0 && text != "-")
             {
-                num += seperater;
+                text += seperater;
             }
-            num += (string.Empty + yourNum).ToCharArray()[i];
+            text += (string.Empty + yourNum).ToCharArray()[i];
         }
-        return num;
+        return text;
     }
 
     /// <summary>
@@ -35,14 +35,13 @@ public class AVMathFunctions
     /// </summary>
     public static Vector2 RotatePoint(Vector2 p, Vector2 o, double d)
     {
-        float angle = 0.017453292f; // Converts the angle into radians
         Vector2 newPoint = new Vector2();
 
         p.x -= o.x;
         p.y -= o.y;
 
-        newPoint.x = (float)(p.x * System.Math.Cos(d * angle) - p.y * System.Math.Sin(d * angle));
-        newPoint.y = (float)(System.Math.Sin(d * angle)* p.x + System.Math.Cos(d * angle) * p.y);
+        newPoint.x = (float)(p.x * System.Math.Cos(d * Mathf.Deg2Rad) - p.y * System.Math.Sin(d * Mathf.Deg2Rad));
+        newPoint.y = (float)(System.Math.Sin(d * Mathf.Deg2Rad)* p.x + System.Math.Cos(d * Mathf.Deg2Rad) * p.y);
 
         newPoint.x += o.x;
         newPoint.y += o.y;
@@ -95,24 +94,24 @@ public class AVMathFunctions
     /// </summary>
     public static Vector2 bezierCurvePoint(Vector2 p1, Vector2 p2, Vector2 p3, float progress)
     {
-        float t2 = progress / 100;
+        float t = progress / 100;
         
         float distributionX = p2.x - p1.x;
         float distributionY = p2.y - p1.y;
-        Vector2 firstPoint = new Vector2(p1.x + (distributionX * t2),
-                                                          p1.y + (distributionY * t2));
+        Vector2 firstPoint = new Vector2(p1.x + (distributionX * t),
+                                                          p1.y + (distributionY * t));
         
         distributionX = p3.x - p2.x;
         distributionY = p3.y - p2.y;
-        Vector2 secondPoint = new Vector2(p2.x + (distributionX * t2),
-                                                          p2.y + (distributionY * t2));
+        Vector2 secondPoint = new Vector2(p2.x + (distributionX * t),
+                                                          p2.y + (distributionY * t));
        
         distributionX = secondPoint.x - firstPoint.x;
         distributionY = secondPoint.y - firstPoint.y;
         
         return new Vector2(
-            firstPoint.x + (distributionX * t2),
-            firstPoint.y + (distributionY * t2));
+            firstPoint.x + (distributionX * t),
+            firstPoint.y + (distributionY * t));
 
     }
 }
