@@ -11,28 +11,28 @@ public class LevelExporter : MonoBehaviour
     public const int MAX_PER_FILE = 50;
     private void Start()
     {
-        for(int x = 0;x < tiles.Count;x += MAX_PER_FILE)
+        for(int start = 0;start < tiles.Count;start += MAX_PER_FILE)
         {
-            StringBuilder _s = new StringBuilder();
-            _s.Append("{");
-                _s.Append("\"Tiles\":[");
-            for (int i = x; i < tiles.Count && i < x + MAX_PER_FILE; i++)
+            StringBuilder json = new StringBuilder();
+            json.Append("{");
+                json.Append("\"Tiles\":[");
+            for (int i = start; i < tiles.Count && i < start + MAX_PER_FILE; i++)
             {
                 tiles[i].gameObject.SetActive(true);
 
-                if(i != x)
+                if(i != start)
                 {
-                    _s.Append(",");
+                    json.Append(",");
                 }
-                _s.Append(tiles[i].GetJson());
+                json.Append(tiles[i].GetJson());
             }
-            _s.Append("]");
-            _s.Append("}");
+            json.Append("]");
+            json.Append("}");
 
-            Debug.Log(_s.ToString());
+            Debug.Log(json.ToString());
             // Each chunk of MAX_PER_FILE tiles goes to a file of its own: LevelDataCity.json, then LevelDataCity1.json, ...
-            string _part = x == 0 ? "" : (x / MAX_PER_FILE).ToString();
-            AVFile.WriteAllText("Assets/Resources/JSON/LevelDataCity" + _part + ".json", _s.ToString());
+            string fileSuffix = start == 0 ? "" : (start / MAX_PER_FILE).ToString();
+            AVFile.WriteAllText("Assets/Resources/JSON/LevelDataCity" + fileSuffix + ".json", json.ToString());
         }
     }
 }
