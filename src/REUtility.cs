@@ -68,14 +68,12 @@ public class REUtility
     {
         try
         {
-            MeshFilter[] componentsInChildren = go.GetComponentsInChildren<MeshFilter>();
-            if (componentsInChildren != null)
+            MeshFilter[] meshFilters = go.GetComponentsInChildren<MeshFilter>();
+            if (meshFilters != null)
             {
-                MeshFilter[] array = componentsInChildren;
-
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < meshFilters.Length; i++)
                 {
-                    MeshFilter meshFilter = array[i];
+                    MeshFilter meshFilter = meshFilters[i];
                     Collider collider = meshFilter.gameObject.GetComponent<MeshCollider>();
 
                     if (collider == null)
@@ -103,14 +101,13 @@ public class REUtility
         minBounds = Vector3.zero;
         maxBounds = Vector3.zero;
 
-        Collider[] componentsInChildren = go.GetComponentsInChildren<Collider>();
+        Collider[] colliders = go.GetComponentsInChildren<Collider>();
 
-        if (componentsInChildren != null)
+        if (colliders != null)
         {
-            Collider[] array = componentsInChildren;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < colliders.Length; i++)
             {
-                Collider collider = array[i];
+                Collider collider = colliders[i];
                 minBounds = i == 0 ? collider.bounds.min : Vector3.Min(minBounds, collider.bounds.min);
                 maxBounds = i == 0 ? collider.bounds.max : Vector3.Max(maxBounds, collider.bounds.max);
             }
@@ -119,18 +116,17 @@ public class REUtility
 
     public static int CalculateObjectTriangleCount(GameObject go)
     {
-        int num = 0;
-        MeshFilter[] componentsInChildren = go.GetComponentsInChildren<MeshFilter>();
-        if (componentsInChildren != null)
+        int triangleCount = 0;
+        MeshFilter[] meshFilters = go.GetComponentsInChildren<MeshFilter>();
+        if (meshFilters != null)
         {
-            MeshFilter[] array = componentsInChildren;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < meshFilters.Length; i++)
             {
-                MeshFilter meshFilter = array[i];
-                num += meshFilter.mesh.triangles.Length / 3;
+                MeshFilter meshFilter = meshFilters[i];
+                triangleCount += meshFilter.mesh.triangles.Length / 3;
             }
         }
-        return num;
+        return triangleCount;
     }
 
     public static class JSONParsing
@@ -139,8 +135,7 @@ public class REUtility
         {
             if (node != null && node[key] != null)
             {
-                JSONNode jsonNode = node[key];
-                return jsonNode.AsBool;
+                return node[key].AsBool;
             }
             return defaultValue;
         }
@@ -149,8 +144,7 @@ public class REUtility
         {
             if (node != null && node[key] != null)
             {
-                JSONNode jsonNode = node[key];
-                return jsonNode.AsInt;
+                return node[key].AsInt;
             }
             return defaultValue;
         }
@@ -159,8 +153,7 @@ public class REUtility
         {
             if (node != null && node[key] != null)
             {
-                JSONNode jsonNode = node[key];
-                return jsonNode.AsFloat;
+                return node[key].AsFloat;
             }
             return defaultValue;
         }
@@ -169,9 +162,7 @@ public class REUtility
         {
             if (node != null && node[key] != null)
             {
-                JSONNode jsonNode = node[key];
-
-                return JSONToVec3(jsonNode.Value);
+                return JSONToVec3(node[key].Value);
             }
             return defaultValue;
         }
@@ -225,11 +216,11 @@ public class REUtility
 
         public static Vector3 JSONToVec3(string jsonString)
         {
-            string[] array = jsonString.Split(new char[]
+            string[] parts = jsonString.Split(new char[]
             {
                 ','
             });
-            return new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture));
+            return new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
         }
     }
 }
