@@ -161,8 +161,7 @@ public class AVTextInputBox : MonoBehaviour
 	    // closing the panel between them.
 	    if (m_MessageBoxQueue.Count > 0)
 	    {
-	        AVTextInputBoxMessage pop = m_MessageBoxQueue.Dequeue();
-	        ShowMsgDialog(pop);
+	        ShowMsgDialog(m_MessageBoxQueue.Dequeue());
 	    }
         else
         {
