@@ -60,7 +60,7 @@ public class XmlSerializer
 					// DTD processing is prohibited and no resolver is set, so the input cannot
 					// pull in external entities or documents.
 					System.Xml.XmlReader xmlReader = System.Xml.XmlReader.Create(streamReader, new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Prohibit, XmlResolver = null });
-					return (T)((object)xmlSerializer.Deserialize(xmlReader));
+					return (T)xmlSerializer.Deserialize(xmlReader);
 				}
 				catch (Exception)
 				{
