@@ -22,11 +22,11 @@ public class PluginReciver : MonoBehaviour
 		// Rebuilt on every OnGUI call with one line per message, so the text grows with the list
 		// until Clear empties it.
 		string text = string.Empty;
-		foreach (string current in messages)
+		foreach (string message in messages)
 		{
-			text = text + current + "\n";
+			text = text + message + "\n";
 		}
-		GUI.Label(new Rect(10f, 10f, (float)(Screen.width - 20), 600f), text);
+		GUI.Label(new Rect(10f, 10f, Screen.width - 20, 600f), text);
 		if (GUI.Button(new Rect(10f, 500f, 300f, 100f), "SetUp"))
 		{
 		}
