@@ -69,7 +69,7 @@ public class AudioManager : MonoBehaviour
 	/// Only sources that were enabled when muted are recorded, so unmuting never turns on a source
 	/// that was already off.
 	/// </summary>
-	private List<AudioSource> mutedClips = new List<AudioSource>();
+	private List<AudioSource> mutedSources = new List<AudioSource>();
 
 	public static AudioManager Instance
 	{
@@ -81,18 +81,18 @@ public class AudioManager : MonoBehaviour
 
 	public void MuteAllGameSounds()
 	{
-		AudioSource[] componentsInChildren = this.gameRoot.GetComponentsInChildren<AudioSource>();
-		for (int i = 0; i < (int)componentsInChildren.Length; i++)
+		AudioSource[] sources = this.gameRoot.GetComponentsInChildren<AudioSource>();
+		for (int i = 0; i < sources.Length; i++)
 		{
 			// Sources on GameObjects tagged with DontMute keep playing.
-			if (componentsInChildren[i].gameObject.GetComponent<DontMute>() == null)
+			if (sources[i].gameObject.GetComponent<DontMute>() == null)
 			{
-				if (componentsInChildren[i].enabled)
+				if (sources[i].enabled)
 				{
 					// A second mute call finds these already disabled and does not add them twice.
-					this.mutedClips.Add(componentsInChildren[i]);
+					this.mutedSources.Add(sources[i]);
 				}
-				componentsInChildren[i].enabled = false;
+				sources[i].enabled = false;
 			}
 		}
 		AudioManager.muted = true;
@@ -105,12 +105,12 @@ public class AudioManager : MonoBehaviour
 
 	public void UnMuteAllGameSounds()
 	{
-		for (int i = 0; i < this.mutedClips.Count; i++)
+		for (int i = 0; i < this.mutedSources.Count; i++)
 		{
-			this.mutedClips[i].enabled = true;
+			this.mutedSources[i].enabled = true;
 		}
 		// Cleared so the next mute pass starts a fresh record.
-		this.mutedClips.Clear();
+		this.mutedSources.Clear();
 		AudioManager.muted = false;
 	}
 
