@@ -26,7 +26,7 @@ public class HUD : Menu
 
 	private RectTransform rageRect;
 
-	private RectTransform rageRect2;
+	private RectTransform rageRectLeft;
 
 	private bool startRampage;
 
@@ -87,7 +87,7 @@ public class HUD : Menu
 	private void Start()
 	{
 		rageRect = rageBar.GetComponent<RectTransform>();
-		rageRect2 = rageBarLeft.GetComponent<RectTransform>();
+		rageRectLeft = rageBarLeft.GetComponent<RectTransform>();
 	}
 
 	public void PauseBtn_OnClick()
@@ -349,16 +349,16 @@ public class HUD : Menu
 		{
 			float percent = GameData.rampageTime / GameData.rampageDuration;
 			rageRect.sizeDelta = new Vector2(rageRect.sizeDelta.x, rageBar.sprite.bounds.size.y * rageBar.sprite.pixelsPerUnit * percent);
-			rageRect2.sizeDelta = new Vector2(rageRect2.sizeDelta.x, rageBarLeft.sprite.bounds.size.y * rageBarLeft.sprite.pixelsPerUnit * percent);
+			rageRectLeft.sizeDelta = new Vector2(rageRectLeft.sizeDelta.x, rageBarLeft.sprite.bounds.size.y * rageBarLeft.sprite.pixelsPerUnit * percent);
 		}
 		else
 		{
-			float percent = (float)GameData.rampageValue / (float)GameData.rampageLimit;
+			float percent = (float)GameData.rampageValue / GameData.rampageLimit;
 			percent = Mathf.Clamp(percent, 0.0f, 1.0f);
 			float curHeight = rageRect.sizeDelta.y;
 			float newHeight = Mathf.Lerp(curHeight, rageBar.sprite.bounds.size.y * rageBar.sprite.pixelsPerUnit * percent, Time.deltaTime * 3.0f);
 			rageRect.sizeDelta = new Vector2(rageRect.sizeDelta.x, newHeight);
-			rageRect2.sizeDelta = new Vector2(rageRect2.sizeDelta.x, newHeight);
+			rageRectLeft.sizeDelta = new Vector2(rageRectLeft.sizeDelta.x, newHeight);
 		}
 	}
 

@@ -17,7 +17,7 @@ public class HeartHolder : MonoBehaviour
 		max /= 2f;
 		for (int i = 0; i < this.hearts.Length; i++)
 		{
-			if ((float)(i + 1) > max)
+			if (i + 1 > max)
 			{
 				this.hearts[i].gameObject.SetActive(false);
 			}
@@ -26,11 +26,11 @@ public class HeartHolder : MonoBehaviour
 				this.hearts[i].gameObject.SetActive(true);
 				this.hearts[i].left.sprite = this.heartRed;
 				this.hearts[i].right.sprite = this.heartRed;
-				if ((float)i + 0.5f > amount)
+				if (i + 0.5f > amount)
 				{
 					this.hearts[i].left.sprite = this.heartWhite;
 				}
-				if ((float)i + 1f > amount)
+				if (i + 1f > amount)
 				{
 					this.hearts[i].right.sprite = this.heartWhite;
 				}
