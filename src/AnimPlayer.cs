@@ -10,8 +10,7 @@ public class AnimPlayer : MonoBehaviour
 
 	private void OnEnable()
 	{
-		Animator component = base.GetComponent<Animator>();
-		component.Play("Walking");
+		base.GetComponent<Animator>().Play("Walking");
 	}
 
 	private void Update()

@@ -16,7 +16,7 @@ public class LoadingScene : MonoBehaviour
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         
         PluginInterface.GameServicesInstance.SignIn();
-        AVAchievementManager m = AVAchievementManager.Instance;
+        AVAchievementManager achievementManager = AVAchievementManager.Instance;
         
         //Admob booting
         PluginInterface.AdmobInstance.Create();
