@@ -7,13 +7,13 @@ public class LeftHandController : MonoBehaviour
 
     void OnEnable()
     {
-        for(int a = 0; a < leftItems.Length; a++)
+        for(int i = 0; i < leftItems.Length; i++)
         {
-            leftItems[a].SetActive(SaveData.LeftHand);
+            leftItems[i].SetActive(SaveData.LeftHand);
         }
-        for (int a = 0; a < rightItems.Length; a++)
+        for (int i = 0; i < rightItems.Length; i++)
         {
-            rightItems[a].SetActive(!SaveData.LeftHand);
+            rightItems[i].SetActive(!SaveData.LeftHand);
         }
     }
 }

@@ -158,12 +158,12 @@ public class MenuManager : MonoBehaviour
             if (SaveData.GiftCount >= 3)
             {
                 string msg = "Your Free Gift is ready!";
-                int randomMse = Random.Range(0, 3);
-                if (randomMse == 0)
+                int randomMsg = Random.Range(0, 3);
+                if (randomMsg == 0)
                 {
                     msg = "Come get your Free Gift!";
                 }
-                else if (randomMse == 1)
+                else if (randomMsg == 1)
                 {
                     msg = "Open your Free Gift!";
                 }
