@@ -107,7 +107,7 @@ public class BuildingPiece : MonoBehaviour
             iTween.MoveBy(coin.gameObject, _hash);
         }
 
-        gameObject.layer = 10;
+        gameObject.layer = GameLayers.DESTROYED_LAYER;
 
         float _time = 0;
         while (_time < fallDuration) {
@@ -121,7 +121,7 @@ public class BuildingPiece : MonoBehaviour
     public void Reset()
     {
         boxColliderHolder.SetActive(true);
-        gameObject.layer = 8;
+        gameObject.layer = GameLayers.BUILDING_LAYER;
         gameObject.SetActive(true);
         falling = false;
         transform.localPosition = startPosition;

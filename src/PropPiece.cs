@@ -66,7 +66,7 @@ public class PropPiece : UnityEngine.MonoBehaviour
 		{
 			this.boxCollider.enabled = false;
 		}
-		base.gameObject.layer = 16;
+		base.gameObject.layer = GameLayers.DESTROYED_PROPS_LAYER;
 		if (fromPlayer)
 		{
 			GameData.score += this.score;
@@ -151,8 +151,7 @@ public class PropPiece : UnityEngine.MonoBehaviour
 			base.gameObject.transform.localScale = new UnityEngine.Vector3(base.transform.localScale.x, 1f - time, base.transform.localScale.z);
 			yield return new UnityEngine.WaitForEndOfFrame();
 		}
-		float num = 0.003f;
-		base.gameObject.transform.localScale = new UnityEngine.Vector3(base.transform.localScale.x, num, base.transform.localScale.z);
+		base.gameObject.transform.localScale = new UnityEngine.Vector3(base.transform.localScale.x, 0.003f, base.transform.localScale.z);
 		yield break;
 	}
 
@@ -171,23 +170,23 @@ public class PropPiece : UnityEngine.MonoBehaviour
 
 	private void DestroyNearbyItems()
 	{
-		UnityEngine.Collider[] array = UnityEngine.Physics.OverlapSphere(base.transform.position, 60f, 12288);
-		for (int i = 0; i < array.Length; i++)
+		UnityEngine.Collider[] hits = UnityEngine.Physics.OverlapSphere(base.transform.position, 60f, GameLayers.VehicleCollisionMask);
+		for (int i = 0; i < hits.Length; i++)
 		{
-			Vehicle component = array[i].gameObject.GetComponent<Vehicle>();
-			component.BlowUp(base.transform.position);
+			Vehicle vehicle = hits[i].gameObject.GetComponent<Vehicle>();
+			vehicle.BlowUp(base.transform.position);
 		}
-		array = UnityEngine.Physics.OverlapSphere(base.transform.position, 60f, 256);
-		for (int j = 0; j < array.Length; j++)
+		hits = UnityEngine.Physics.OverlapSphere(base.transform.position, 60f, GameLayers.BuildingCollisionMask);
+		for (int j = 0; j < hits.Length; j++)
 		{
-			BuildingPiece component2 = array[j].transform.parent.GetComponent<BuildingPiece>();
-			component2.BlowUp(base.transform.position);
+			BuildingPiece building = hits[j].transform.parent.GetComponent<BuildingPiece>();
+			building.BlowUp(base.transform.position);
 		}
-		array = UnityEngine.Physics.OverlapSphere(base.transform.position, 60f, 4227072);
-		for (int k = 0; k < array.Length; k++)
+		hits = UnityEngine.Physics.OverlapSphere(base.transform.position, 60f, GameLayers.PropCollisionMask);
+		for (int k = 0; k < hits.Length; k++)
 		{
-			PropPiece component3 = array[k].GetComponent<PropPiece>();
-			component3.BlowUp(base.transform.position);
+			PropPiece prop = hits[k].GetComponent<PropPiece>();
+			prop.BlowUp(base.transform.position);
 		}
 	}
 
@@ -211,15 +210,15 @@ public class PropPiece : UnityEngine.MonoBehaviour
 		base.transform.localScale = this.startScale;
 		if (this.collidable)
 		{
-			base.gameObject.layer = 22;
+			base.gameObject.layer = GameLayers.COLLIDABLE_PROP_LAYER;
 		}
 		else if (this.destructable)
 		{
-			base.gameObject.layer = 15;
+			base.gameObject.layer = GameLayers.PROPS_LAYER;
 		}
 		else
 		{
-			base.gameObject.layer = 17;
+			base.gameObject.layer = GameLayers.NON_DESTRUCTABLE_PROPS_LAYER;
 		}
 	}
 
