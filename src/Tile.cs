@@ -307,7 +307,7 @@ public class Tile : MonoBehaviour {
 				go = recycleDictionary[ groundType ][ 0 ];
 				recycleDictionary[ groundType ].RemoveAt(0);
 			} else {
-				go = (GameObject)Instantiate(prefabDictionary[ groundType ]);
+				go = Instantiate(prefabDictionary[ groundType ]);
 			}
 			GroundPiece gp = go.GetComponent<GroundPiece>();
 			groundPieces.Add(gp);
@@ -330,17 +330,17 @@ public class Tile : MonoBehaviour {
 				go = recycleDictionary[ buildingType ][ 0 ];
 				recycleDictionary[ buildingType ].RemoveAt(0);
 			} else {
-				go = (GameObject)Instantiate(prefabDictionary[ buildingType ]);
+				go = Instantiate(prefabDictionary[ buildingType ]);
 			}
-			BuildingPiece gp = go.GetComponent<BuildingPiece>();
-			buildings.Add(gp);
-			Transform tf = gp.transform;
+			BuildingPiece bp = go.GetComponent<BuildingPiece>();
+			buildings.Add(bp);
+			Transform tf = bp.transform;
 			tf.parent = buildingHolder.transform;
 			tf.localPosition = td.buildingInfo[ i ].location;
 			tf.localRotation = Quaternion.Euler(td.buildingInfo[ i ].rotation);
 			// Runs on every placement, pooled or newly instantiated.
-			gp.AddCoin();
-			gp.EnableCollider();
+			bp.AddCoin();
+			bp.EnableCollider();
 			if (!firstRun) {
 				yield return new WaitForSeconds(loadTime / totalPieces);
 			}
@@ -367,7 +367,7 @@ public class Tile : MonoBehaviour {
 							go = recycleDictionary[ treeType ][ 0 ];
 							recycleDictionary[ treeType ].RemoveAt(0);
 						} else {
-							go = (GameObject)Instantiate(prefabDictionary[ treeType ]);
+							go = Instantiate(prefabDictionary[ treeType ]);
 						}
 						PropPiece pp = go.GetComponent<PropPiece>();
 						pp.IsCow = true;
@@ -392,7 +392,7 @@ public class Tile : MonoBehaviour {
 				go2 = recycleDictionary[ treeType ][ 0 ];
 				recycleDictionary[ treeType ].RemoveAt(0);
 			} else {
-				go2 = (GameObject)Instantiate(prefabDictionary[ treeType ]);
+				go2 = Instantiate(prefabDictionary[ treeType ]);
 			}
 			PropPiece pp2 = go2.GetComponent<PropPiece>();
 			// Set explicitly for every normal prop as well, so a reused piece never keeps the

@@ -33,13 +33,13 @@ public abstract class TileLoader : MonoBehaviour
         {
             tileInfo.Add(new TileData(tiles[i],0));
             tileInfo.Add(new TileData(tiles[i], 180));
-            TileData thing = new TileData(tiles[i], 90);
-            thing.isStartTile = false;
-            tileInfo.Add(thing);
+            TileData rotatedTile = new TileData(tiles[i], 90);
+            rotatedTile.isStartTile = false;
+            tileInfo.Add(rotatedTile);
             
-            thing = new TileData(tiles[i], 270);
-            thing.isStartTile = false;
-            tileInfo.Add(thing);
+            rotatedTile = new TileData(tiles[i], 270);
+            rotatedTile.isStartTile = false;
+            tileInfo.Add(rotatedTile);
         }
 
 		prefabDictionary = new Dictionary<string, GameObject>();
@@ -119,7 +119,7 @@ public abstract class TileLoader : MonoBehaviour
 	    }
 	    else
 	    {
-		    GameObject tileObject = (GameObject)Instantiate(tilePrefab);
+		    GameObject tileObject = Instantiate(tilePrefab);
 		    tile = tileObject.GetComponent<Tile>();
 	    }
     
@@ -164,20 +164,20 @@ public abstract class TileLoader : MonoBehaviour
         
         for(int i = 0; i < t.buildings.Count; i++)
         {
-            BuildingPiece gp = t.buildings[i];
-			if(gp.coin != null) {
-				FXManager.Instance.RecycleCoin(gp.coin);
-				gp.coin = null;
+            BuildingPiece building = t.buildings[i];
+			if(building.coin != null) {
+				FXManager.Instance.RecycleCoin(building.coin);
+				building.coin = null;
 			}
-			if(gp.rubble != null) {
-				FXManager.Instance.ClearRubble(gp.rubble);
-				gp.rubble = null;
+			if(building.rubble != null) {
+				FXManager.Instance.ClearRubble(building.rubble);
+				building.rubble = null;
 			}
-			gp.DisableCollider();
-			recycleDictionary[gp.name].Add(gp.gameObject);
+			building.DisableCollider();
+			recycleDictionary[building.name].Add(building.gameObject);
 
-            gp.transform.parent = transform;
-            gp.transform.localPosition = new Vector3(Random.Range(0, 1000), 10, 0);
+            building.transform.parent = transform;
+            building.transform.localPosition = new Vector3(Random.Range(0, 1000), 10, 0);
             if (skip)
             {
                 yield return new WaitForEndOfFrame();
@@ -188,12 +188,12 @@ public abstract class TileLoader : MonoBehaviour
         
         for(int i = 0; i < t.props.Count; i++)
         {
-            PropPiece gp = t.props[i];
-            gp.DisableCollider();
-            recycleDictionary[gp.name].Add(gp.gameObject);
+            PropPiece prop = t.props[i];
+            prop.DisableCollider();
+            recycleDictionary[prop.name].Add(prop.gameObject);
 
-            gp.transform.parent = transform;
-            gp.transform.localPosition = new Vector3(Random.Range(0, 1000), 10, 0);
+            prop.transform.parent = transform;
+            prop.transform.localPosition = new Vector3(Random.Range(0, 1000), 10, 0);
             if (skip)
             {
                 yield return new WaitForEndOfFrame();
@@ -202,11 +202,11 @@ public abstract class TileLoader : MonoBehaviour
         
         t.props.Clear();
         
-        Pumpkin[] coins = t.GetComponentsInChildren<Pumpkin>();
+        Pumpkin[] pumpkins = t.GetComponentsInChildren<Pumpkin>();
         
-        for(int i = 0; i < coins.Length; i++)
+        for(int i = 0; i < pumpkins.Length; i++)
         {
-            FXManager.Instance.RecyclePumpkin(coins[i]);
+            FXManager.Instance.RecyclePumpkin(pumpkins[i]);
         }
         
         spentTiles.Add(t);
@@ -218,13 +218,13 @@ public abstract class TileLoader : MonoBehaviour
     {
         for (int i = t.props.Count - 1; i >= 0; i--)
         {
-            PropPiece gp = t.props[i];
-			if(gp.IsCow) {
-				gp.DisableCollider();
-				recycleDictionary[gp.name].Add(gp.gameObject);
+            PropPiece prop = t.props[i];
+			if(prop.IsCow) {
+				prop.DisableCollider();
+				recycleDictionary[prop.name].Add(prop.gameObject);
 
-				gp.transform.parent = transform;
-				gp.transform.localPosition = new Vector3(Random.Range(0, 1000), 10, 0);
+				prop.transform.parent = transform;
+				prop.transform.localPosition = new Vector3(Random.Range(0, 1000), 10, 0);
 				t.props.RemoveAt(i);
 			}
         }
@@ -251,41 +251,41 @@ public abstract class TileLoader : MonoBehaviour
 
         for (int i = 0; i < t.buildings.Count; i++)
         {
-            BuildingPiece gp = t.buildings[i];
-			if(gp.coin != null) {
-				FXManager.Instance.RecycleCoin(gp.coin);
-				gp.coin = null;
+            BuildingPiece building = t.buildings[i];
+			if(building.coin != null) {
+				FXManager.Instance.RecycleCoin(building.coin);
+				building.coin = null;
 			}
-			if(gp.rubble != null) {
-				FXManager.Instance.ClearRubble(gp.rubble);
-				gp.rubble = null;
+			if(building.rubble != null) {
+				FXManager.Instance.ClearRubble(building.rubble);
+				building.rubble = null;
 			}
-			gp.DisableCollider();
-			recycleDictionary[gp.name].Add(gp.gameObject);
+			building.DisableCollider();
+			recycleDictionary[building.name].Add(building.gameObject);
 
-            gp.transform.parent = transform;
-            gp.transform.localPosition = Vector3.zero;
+            building.transform.parent = transform;
+            building.transform.localPosition = Vector3.zero;
         }
 
         t.buildings.Clear();
 
         for (int i = 0; i < t.props.Count; i++)
         {
-            PropPiece gp = t.props[i];
-            gp.DisableCollider();
-            recycleDictionary[gp.name].Add(gp.gameObject);
+            PropPiece prop = t.props[i];
+            prop.DisableCollider();
+            recycleDictionary[prop.name].Add(prop.gameObject);
 
-            gp.transform.parent = transform;
-            gp.transform.localPosition = Vector3.zero;
+            prop.transform.parent = transform;
+            prop.transform.localPosition = Vector3.zero;
         }
 
         t.props.Clear();
 
-        Pumpkin[] coins = t.GetComponentsInChildren<Pumpkin>();
+        Pumpkin[] pumpkins = t.GetComponentsInChildren<Pumpkin>();
 
-        for (int i = 0; i < coins.Length; i++)
+        for (int i = 0; i < pumpkins.Length; i++)
         {
-            FXManager.Instance.RecyclePumpkin(coins[i]);
+            FXManager.Instance.RecyclePumpkin(pumpkins[i]);
         }
 
         spentTiles.Add(t);
