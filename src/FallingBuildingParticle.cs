@@ -15,20 +15,20 @@ public class FallingBuildingParticle : MonoBehaviour
 		iTween[] components = base.GetComponents<iTween>();
 		if (components != null)
 		{
-			foreach (iTween obj in components)
+			foreach (iTween tween in components)
 			{
-				UnityEngine.Object.Destroy(obj);
+				UnityEngine.Object.Destroy(tween);
 			}
 		}
 		// Stops at 80% of the fall, for example 1.6 seconds for a 2-second fall.
 		this.aliveTime = fallDuration * 0.8f;
 		base.transform.position = buildingPiece.transform.position;
-		this.particle1.transform.localScale = new Vector3(1f, 1f, (float)buildingPiece.GetDepth() / 10f);
-		this.particle2.transform.localScale = new Vector3(1f, 1f, (float)buildingPiece.GetWidth() / 10f);
+		this.particle1.transform.localScale = new Vector3(1f, 1f, buildingPiece.GetDepth() / 10f);
+		this.particle2.transform.localScale = new Vector3(1f, 1f, buildingPiece.GetWidth() / 10f);
 		// Example: depth 20, width 10 and height 5 give particle1 a z-scale of 2 at (10, 4, 0) and
 		// particle2 a z-scale of 1 at (0, 4, -5).
-		this.particle1.transform.localPosition = new Vector3((float)buildingPiece.GetDepth() / 2f, (float)buildingPiece.GetHeight() - 1f, 0f);
-		this.particle2.transform.localPosition = new Vector3(0f, (float)buildingPiece.GetHeight() - 1f, (float)(-(float)buildingPiece.GetWidth()) / 2f);
+		this.particle1.transform.localPosition = new Vector3(buildingPiece.GetDepth() / 2f, buildingPiece.GetHeight() - 1f, 0f);
+		this.particle2.transform.localPosition = new Vector3(0f, buildingPiece.GetHeight() - 1f, -buildingPiece.GetWidth() / 2f);
 	}
 
 	public void MyUpdate()
