@@ -10,7 +10,7 @@ public class DemonCoin : MonoBehaviour
 
     public Action CollectCoinAction;
 
-    private int coinLayerMask = 20;
+    private int coinLayer = 20;
 
     void Start()
     {
@@ -19,7 +19,7 @@ public class DemonCoin : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer == coinLayerMask)
+        if (other.gameObject.layer == coinLayer)
         {
             CollectCoin();
             other.gameObject.SetActive(false);

@@ -7,21 +7,21 @@ public class DemonCollision : MonoBehaviour
     public Action HitDemon;
     public Action ScorePoint;
 
-    private int deathLayerMask = 23;
-    private int scoreLayerMask = 24;
+    private int deathLayer = 23;
+    private int scoreLayer = 24;
 
     private bool canScorePoint = true;
 
     private void OnTriggerEnter(Collider other)
     {
-        if(other.gameObject.layer == deathLayerMask)
+        if(other.gameObject.layer == deathLayer)
         {
             if (HitDemon != null)
             {
                 HitDemon.Invoke();
             }
         }
-        else if (other.gameObject.layer == scoreLayerMask)
+        else if (other.gameObject.layer == scoreLayer)
         {
             if (canScorePoint)
             {

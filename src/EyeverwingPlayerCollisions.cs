@@ -41,7 +41,7 @@ public class EyeverwingPlayerCollisions : MonoBehaviour
     //  so layernumber  0b00000010 could be 1 << 2 ==> 0b000000100
     // if the hit layer's bit and the mask give more than 0 that layer is in the bitmask and in 
     // the group so we can check against a mask like this so enemies/projectiles/etc can be one thing
-    private int enemyLayer = 0b00101000000000000000000000000000;
+    private int enemyLayerMask = 0b00101000000000000000000000000000;
     //pickup layer number, only one pickup layer so no need for bitmask
     private int pickupLayer = 28;
 
@@ -78,9 +78,9 @@ public class EyeverwingPlayerCollisions : MonoBehaviour
         int bitMask = 1 << hitObj.layer;
 
         //check if we hit an enemy and hit enemy if we did
-        if ((bitMask & enemyLayer) > 0)
+        if ((bitMask & enemyLayerMask) > 0)
         {
-            // enemyLayer has bits 27 and 29 set, so objects on layers 27 and 29 are enemies; for
+            // enemyLayerMask has bits 27 and 29 set, so objects on layers 27 and 29 are enemies; for
             // layer 29, 1 << 29 shares that bit and the AND is nonzero. Bit 31 is clear in the
             // mask, so a nonzero result is always positive.
             HitEnemy(hitObj);
@@ -88,7 +88,7 @@ public class EyeverwingPlayerCollisions : MonoBehaviour
         //if not check if hit a pickup and do pickup logic
         else if (hitObj.layer == pickupLayer)
         {
-            // Layer 28 is tested by equality; it is not in enemyLayer, so a pickup never reaches
+            // Layer 28 is tested by equality; it is not in enemyLayerMask, so a pickup never reaches
             // HitEnemy.
             HitPickup(hitObj);
         }

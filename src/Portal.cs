@@ -20,7 +20,7 @@ public class Portal : MonoBehaviour
 
     public Color PortalColor;
 
-    private int collisionLayer = 14;
+    private int collisionLayer = GameLayers.PLAYER_LAYER;
 
     protected string targetScene = string.Empty;
 
