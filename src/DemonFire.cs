@@ -15,25 +15,25 @@ public class DemonFire : MonoBehaviour
 		{
 			// This spreads the cubes evenly down the column: with 4 cubes and maxHeight 10 they
 			// start at heights 10, 7.5, 5 and 2.5 with scales 0, 0.25, 0.5 and 0.75.
-			float f = (float)i / (float)this.smallCubes.Length;
-			this.smallCubes[i].transform.localPosition = new Vector3(0f, this.maxHeight * (1f - f), 0f);
-			this.smallCubes[i].transform.localScale = new Vector3(f, f, f);
+			float fraction = (float)i / this.smallCubes.Length;
+			this.smallCubes[i].transform.localPosition = new Vector3(0f, this.maxHeight * (1f - fraction), 0f);
+			this.smallCubes[i].transform.localScale = new Vector3(fraction, fraction, fraction);
 		}
 	}
 
 	private void Update()
 	{
 		// Rotation speed is in degrees per second on each axis.
-		float d = Time.deltaTime * this.speed;
-		this.mainCube.transform.Rotate(d, d, d);
+		float angle = Time.deltaTime * this.speed;
+		this.mainCube.transform.Rotate(angle, angle, angle);
 		for (int i = 0; i < this.smallCubes.Length; i++)
 		{
 			this.smallCubes[i].transform.Translate(new Vector3(0f, Time.deltaTime * this.ySpeed, 0f), Space.World);
-			this.smallCubes[i].transform.Rotate(d, d, d);
+			this.smallCubes[i].transform.Rotate(angle, angle, angle);
 			// The scale drops linearly from 0.7 at the base to 0 at maxHeight, so a cube vanishes
 			// before it wraps around.
-			float d2 = 0.7f * (1f - this.smallCubes[i].transform.localPosition.y / this.maxHeight);
-			this.smallCubes[i].transform.localScale = new Vector3(d2, d2, d2);
+			float scale = 0.7f * (1f - this.smallCubes[i].transform.localPosition.y / this.maxHeight);
+			this.smallCubes[i].transform.localScale = new Vector3(scale, scale, scale);
 			if (this.smallCubes[i].transform.localPosition.y > this.maxHeight)
 			{
 				// The scale set here lasts one frame, because the next update sets it again from
