@@ -38,14 +38,14 @@ public class Shootable : MonoBehaviour
 	private void CheckForBullet(GameObject obj)
 	{
 		//gets the type
-		IProjecile hitObj = obj.GetComponent(typeof(IProjecile)) as IProjecile;
+		IProjecile projectile = obj.GetComponent<IProjecile>();
 		//if not null
-		if (hitObj != null)
+		if (projectile != null)
 		{
 			//get hit with damage
-			GetHit(hitObj.DamageDeals);
+			GetHit(projectile.DamageDeals);
 			//call hit on the projectile components so the projetile can do its logic
-			hitObj.Hit();
+			projectile.Hit();
 		}
 	}
 
