@@ -29,9 +29,9 @@ public class PortalManager : MonoBehaviour
         SceneManager.activeSceneChanged -= SceneChanged;
     }
 
-    private void SceneChanged(Scene scene1, Scene scene2)
+    private void SceneChanged(Scene previousScene, Scene newScene)
     {
-        if (scene2.name == gameSceneName)
+        if (newScene.name == gameSceneName)
         {
             Debug.Log("BACK ONT GAME BAYBEEE!");
             PortalExit();

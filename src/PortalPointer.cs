@@ -24,9 +24,9 @@ public class PortalPointer : MonoBehaviour
     {
         if (Camera.main != null)
         {
-            Vector2 screenPos = Camera.main.WorldToViewportPoint(Vector3.MoveTowards(Camera.main.transform.position, transform.position, 300));
+            Vector2 viewportPos = Camera.main.WorldToViewportPoint(Vector3.MoveTowards(Camera.main.transform.position, transform.position, 300));
 
-            Vector2 canvasPos = new Vector2(screenPos.x * rectTransform.sizeDelta.x - (rectTransform.sizeDelta.x * 0.5f), screenPos.y * rectTransform.sizeDelta.y - (rectTransform.sizeDelta.y * 0.5f));
+            Vector2 canvasPos = new Vector2(viewportPos.x * rectTransform.sizeDelta.x - (rectTransform.sizeDelta.x * 0.5f), viewportPos.y * rectTransform.sizeDelta.y - (rectTransform.sizeDelta.y * 0.5f));
 
             float distance = Mathf.Abs((Camera.main.transform.position - transform.position).magnitude - Mathf.Abs(Camera.main.transform.position.y - transform.position.y));
 
