@@ -44,14 +44,14 @@ public class EyeverwingShoot : MonoBehaviour
             //Set the last check time
             lastCheckTime = Time.time;
             //get a bulelt
-            EyeverwingAttack proj = currentAttackPool.SpawnFromPool();
+            EyeverwingAttack attack = currentAttackPool.SpawnFromPool();
 
             //Set position and rotation from the fire from position
-            proj.transform.position = fireFrom.position;
-            proj.transform.rotation = fireFrom.rotation;
+            attack.transform.position = fireFrom.position;
+            attack.transform.rotation = fireFrom.rotation;
 
             //Tell it to fire
-            proj.Fire();
+            attack.Fire();
         }
     }
 
