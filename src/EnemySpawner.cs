@@ -48,7 +48,7 @@ public class EnemySpawner : MonoBehaviour
     [SerializeField]
     private Transform healthBarCanvasTransform;
     //previous spawn complete
-    private float prevSpawnTime = 0f;
+    private float timeSinceSpawn = 0f;
     //how long before next spawn
     [SerializeField]
     private float timeBetweenSpawns = 3;
@@ -94,7 +94,7 @@ public class EnemySpawner : MonoBehaviour
         }
 
         //MAKES NEW SPAWN INSTANT
-        prevSpawnTime = timeBetweenSpawns;
+        timeSinceSpawn = timeBetweenSpawns;
     }
 
     /// <summary>
@@ -187,18 +187,18 @@ public class EnemySpawner : MonoBehaviour
     void Update()
     {
         //increment timers
-        prevSpawnTime += Time.deltaTime;
-        // Start preloads prevSpawnTime with timeBetweenSpawns, so the first frame's deltaTime
+        timeSinceSpawn += Time.deltaTime;
+        // Start preloads timeSinceSpawn with timeBetweenSpawns, so the first frame's deltaTime
         // pushes it past the interval and a wave spawns at once. The timer then resets to zero,
         // dropping any overshoot.
         timePlaying += Time.deltaTime;
         //if enought time has elapsed
-        if (prevSpawnTime > timeBetweenSpawns / timeBetweenSpawnsMultiplier)
+        if (timeSinceSpawn > timeBetweenSpawns / timeBetweenSpawnsMultiplier)
         {
             //spawn
             SpawnEnemies();
             //reset timer
-            prevSpawnTime = 0;
+            timeSinceSpawn = 0;
         }
     }
 }

@@ -19,8 +19,8 @@ public class NPCAlert : MonoBehaviour
     [SerializeField]
     private Renderer NPCRender;
 
-    //camera pos
-    private Vector3 camPos;
+    //world point on the screen's right edge
+    private Vector3 screenEdgePos;
     //where on the edge to show alert
     private float screenEdgeOffset = 0.3f;
 
@@ -30,13 +30,13 @@ public class NPCAlert : MonoBehaviour
     private void Start()
     {
         //get camera position
-        camPos = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, NPC.position.y, Camera.main.transform.position.x - AlertObject.transform.position.x));
+        screenEdgePos = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, NPC.position.y, Camera.main.transform.position.x - AlertObject.transform.position.x));
     }
 
     private void LateUpdate()
     {
         //update pos
-        AlertObject.transform.position = new Vector3(camPos.x, NPC.position.y, camPos.z - screenEdgeOffset);
+        AlertObject.transform.position = new Vector3(screenEdgePos.x, NPC.position.y, screenEdgePos.z - screenEdgeOffset);
         //if this wasnt offscreen it may have not rendered yet when update was called ebasuse
         //of script order so this code happens later
         if (NPCRender.isVisible)
