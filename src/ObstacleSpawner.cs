@@ -66,9 +66,9 @@ public class ObstacleSpawner : MonoBehaviour
     {
         if (activeObstacles.Count > 0)
         {
-            foreach (FlappyObstacle obj in activeObstacles)
+            foreach (FlappyObstacle activeObstacle in activeObstacles)
             {
-                obj.transform.Translate(Vector3.back * scrollSpeed * Time.deltaTime * 60);
+                activeObstacle.transform.Translate(Vector3.back * scrollSpeed * Time.deltaTime * 60);
             }
 
             for (int i = 0; i < activeObstacles.Count; i++)

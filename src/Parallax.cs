@@ -24,33 +24,33 @@ public class Parallax : MonoBehaviour
         {
             if (zScroll)
             {
-                foreach (GameObject obj in tilesInParallax)
+                foreach (GameObject tile in tilesInParallax)
                 {
-                    obj.transform.Translate(Vector3.back * scrollSpeed * Time.deltaTime * 60);
+                    tile.transform.Translate(Vector3.back * scrollSpeed * Time.deltaTime * 60);
                 }
 
-                foreach (GameObject obj in tilesInParallax)
+                foreach (GameObject tile in tilesInParallax)
                 {
-                    if (obj.transform.localPosition.z <= -tileLength)
+                    if (tile.transform.localPosition.z <= -tileLength)
                     {
-                        obj.transform.localPosition = endTile.transform.localPosition + (Vector3.forward * tileLength);
-                        endTile = obj;
+                        tile.transform.localPosition = endTile.transform.localPosition + (Vector3.forward * tileLength);
+                        endTile = tile;
                     }
                 }
             }
             else
             {
-                foreach (GameObject obj in tilesInParallax)
+                foreach (GameObject tile in tilesInParallax)
                 {
-                    obj.transform.Translate(Vector3.left * scrollSpeed * Time.deltaTime * 60);
+                    tile.transform.Translate(Vector3.left * scrollSpeed * Time.deltaTime * 60);
                 }
 
-                foreach (GameObject obj in tilesInParallax)
+                foreach (GameObject tile in tilesInParallax)
                 {
-                    if (obj.transform.localPosition.x <= -tileLength)
+                    if (tile.transform.localPosition.x <= -tileLength)
                     {
-                        obj.transform.localPosition = endTile.transform.localPosition + (Vector3.right * tileLength);
-                        endTile = obj;
+                        tile.transform.localPosition = endTile.transform.localPosition + (Vector3.right * tileLength);
+                        endTile = tile;
                     }
                 }
             }
