@@ -134,13 +134,13 @@ public class EyeverwingPlayerCollisions : MonoBehaviour
     /// <summary>
     /// Hit trigger for pickup
     /// </summary>
-    /// <param name="obj"></param>
-    private void HitPickup(GameObject obj)
+    /// <param name="pickup"></param>
+    private void HitPickup(GameObject pickup)
     {
         //call collect in the object component
-        obj.GetComponent<EyeverwingPickup>().Collect();
+        pickup.GetComponent<EyeverwingPickup>().Collect();
         //if its a type that can give powerps
-        if (obj.GetComponent<AmmoPickup>() != null)
+        if (pickup.GetComponent<AmmoPickup>() != null)
         {
             //then call level up
             playerShoot.LevelUp();

@@ -53,9 +53,9 @@ public class PortalManager : MonoBehaviour
 
     private void PortalExit()
     {
-        foreach (GameObject obj in objectsToHideOnPortal)
+        foreach (GameObject objectToHide in objectsToHideOnPortal)
         {
-            obj.SetActive(true);
+            objectToHide.SetActive(true);
         }
 
         portalTransition.HidePortal();
@@ -69,9 +69,9 @@ public class PortalManager : MonoBehaviour
 
             SceneManager.LoadScene(currentPortal.TargetScene, LoadSceneMode.Additive);
 
-            foreach (GameObject obj in objectsToHideOnPortal)
+            foreach (GameObject objectToHide in objectsToHideOnPortal)
             {
-                obj.SetActive(false);
+                objectToHide.SetActive(false);
             }
         }
     }
