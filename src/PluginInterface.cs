@@ -87,7 +87,7 @@ public class PluginInterface
         get
         {
             if (PluginInterface.instance == null)
-                PluginInterface.instance = (PluginInterface)new PluginInterfaceAndroid();
+                PluginInterface.instance = new PluginInterfaceAndroid();
             return PluginInterface.instance as PluginInterfaceAndroid;
         }
     }
@@ -107,7 +107,7 @@ public class PluginInterface
                     PluginInterface.gameServicesInstance = new GameObject().AddComponent<GameServicesAndroid>();
                 }
                 PluginInterface.gameServicesInstance.gameObject.name = "gameServicesManager";
-                UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)PluginInterface.gameServicesInstance.gameObject);
+                UnityEngine.Object.DontDestroyOnLoad(PluginInterface.gameServicesInstance.gameObject);
                 PluginInterface.gameServicesInstance.Create();
             }
             return PluginInterface.gameServicesInstance;
@@ -132,7 +132,7 @@ public class PluginInterface
                 }
             }
             PluginInterface.googleAnalyticsInstance.gameObject.name = "googleAnalyticsManager";
-            UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)PluginInterface.googleAnalyticsInstance.gameObject);
+            UnityEngine.Object.DontDestroyOnLoad(PluginInterface.googleAnalyticsInstance.gameObject);
             return PluginInterface.googleAnalyticsInstance;
         }
     }
@@ -145,7 +145,7 @@ public class PluginInterface
             {
                 PluginInterface.m_HouseAdInstance = new GameObject().AddComponent<AVHouseAdManager>();
                 PluginInterface.m_HouseAdInstance.gameObject.name = "AVHouseAdManager";
-                UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)PluginInterface.m_HouseAdInstance.gameObject);
+                UnityEngine.Object.DontDestroyOnLoad(PluginInterface.m_HouseAdInstance.gameObject);
             }
             return PluginInterface.m_HouseAdInstance;
         }
@@ -160,7 +160,7 @@ public class PluginInterface
                 PluginInterface.billingInstance = new GameObject().AddComponent<Billing>();
             }
             PluginInterface.billingInstance.gameObject.name = "BillingManager";
-            UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)PluginInterface.billingInstance.gameObject);
+            UnityEngine.Object.DontDestroyOnLoad(PluginInterface.billingInstance.gameObject);
             return PluginInterface.billingInstance;
         }
     }
@@ -173,7 +173,7 @@ public class PluginInterface
             {
                 PluginInterface.nativeInstance = new GameObject().AddComponent<NativeManagerAndroid>();
                 PluginInterface.nativeInstance.gameObject.name = "AVNativeManager";
-                UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)PluginInterface.nativeInstance.gameObject);
+                UnityEngine.Object.DontDestroyOnLoad(PluginInterface.nativeInstance.gameObject);
             }
             return PluginInterface.nativeInstance;
         }
@@ -189,7 +189,7 @@ public class PluginInterface
                 PluginInterface.unityAdsInstance.Create();
             }
             PluginInterface.unityAdsInstance.gameObject.name = "AVUnityManager";
-            UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)PluginInterface.unityAdsInstance.gameObject);
+            UnityEngine.Object.DontDestroyOnLoad(PluginInterface.unityAdsInstance.gameObject);
             return PluginInterface.unityAdsInstance;
         }
     }
@@ -288,9 +288,9 @@ public class PluginInterface
         {
             Debug.Log("AV admob awake");
             AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = ((AndroidJavaObject)androidJavaClass).GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject currentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
             AndroidJavaClass androidJavaClass1 = new AndroidJavaClass("com.torriro.unityplugins.admob.AdMobManager");
-            this.adMobJava = ((AndroidJavaObject)androidJavaClass1).CallStatic<AndroidJavaObject>("getInstance", (object[])new AndroidJavaObject[1]
+            this.adMobJava = androidJavaClass1.CallStatic<AndroidJavaObject>("getInstance", new AndroidJavaObject[1]
       {
         currentActivity
       });
@@ -298,22 +298,22 @@ public class PluginInterface
 
         public override void SetApplicationID(string key)
         {
-            this.adMobJava.Call("setApplicationID", (object)key);
+            this.adMobJava.Call("setApplicationID", key);
         }
 
         public override void CreateBanner(string key)
         {
-            this.adMobJava.Call("setBannerKeyAndInitialize", (object)key, (object)"SMART_BANNER");
+            this.adMobJava.Call("setBannerKeyAndInitialize", key, "SMART_BANNER");
         }
 
         public override void SetConsent(bool consent)
         {
-            this.adMobJava.Call("setConsent", (object)consent);
+            this.adMobJava.Call("setConsent", consent);
         }
 
         public override void CreateInterstitial(string key)
         {
-            this.adMobJava.Call("setInterstitialKeyAndInitialize", (object)key);
+            this.adMobJava.Call("setInterstitialKeyAndInitialize", key);
         }
 
         public override void ShowIntersitial()
@@ -333,7 +333,7 @@ public class PluginInterface
 
         public override float GetBannerHeight()
         {
-            return (float)this.adMobJava.Call<int>("getBannerHeight");
+            return this.adMobJava.Call<int>("getBannerHeight");
         }
 
         public override void CreateInterstitial2(string key)
@@ -429,7 +429,7 @@ public class PluginInterface
             var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             var currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
             var gameServiceClass = new AndroidJavaClass("com.torriro.unityplugins.googlegameservices.AVGoogleGameService");
-            this.gameServicesJava = gameServiceClass.CallStatic<AndroidJavaObject>("getInstance", (AndroidJavaObject) currentActivity);
+            this.gameServicesJava = gameServiceClass.CallStatic<AndroidJavaObject>("getInstance", currentActivity);
         }
 
         public override void OnStart()
@@ -443,7 +443,7 @@ public class PluginInterface
 
         public override void IncrementAchievement(AVAchievementID id, int value)
         {
-            this.gameServicesJava.Call("incrementAchievement", (object)id.AndroidID, (object)value);
+            this.gameServicesJava.Call("incrementAchievement", id.AndroidID, value);
         }
 
         private void SignInComplete(string success)
@@ -478,14 +478,14 @@ public class PluginInterface
         {
             if (!this.IsSignedIn())
                 return;
-            this.gameServicesJava.Call("showLeaderboard", (object)id.AndroidID);
+            this.gameServicesJava.Call("showLeaderboard", id.AndroidID);
         }
 
         public override bool UnlockAchievement(AVAchievementID id)
         {
             if (!this.IsSignedIn())
                 return false;
-            this.gameServicesJava.Call("unlockAchievement", (object)id.AndroidID);
+            this.gameServicesJava.Call("unlockAchievement", id.AndroidID);
             return true;
         }
 
@@ -493,7 +493,7 @@ public class PluginInterface
         {
             if (!this.IsSignedIn())
                 return;
-            this.gameServicesJava.Call("updateLeaderboard", (object)id.AndroidID, (object)score);
+            this.gameServicesJava.Call("updateLeaderboard", id.AndroidID, score);
         }
 
     }
@@ -555,17 +555,17 @@ public class PluginInterface
             var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             var currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
             var googleAnalaticsClass = new AndroidJavaClass("com.torriro.unityplugins.googleanalytics.GoogleAnalyticsManager");
-            this.googleAnalyticsJava = googleAnalaticsClass.CallStatic<AndroidJavaObject>("getInstance", (AndroidJavaObject) currentActivity, PluginInterface.GetKey("GoogleAnalytics/AndroidAnalyticsKey"));
+            this.googleAnalyticsJava = googleAnalaticsClass.CallStatic<AndroidJavaObject>("getInstance", currentActivity, PluginInterface.GetKey("GoogleAnalytics/AndroidAnalyticsKey"));
         }
 
         public override void LogEvent(string category, string action, string opt_label, long opt_value)
         {
-            this.googleAnalyticsJava.Call("logEvent", (object)category, (object)action, (object)opt_label, (object)opt_value);
+            this.googleAnalyticsJava.Call("logEvent", category, action, opt_label, opt_value);
         }
 
         public override void LogPageView(string page)
         {
-            this.googleAnalyticsJava.Call("logPageView", (object)page);
+            this.googleAnalyticsJava.Call("logPageView", page);
         }
 
         public override void Dispatch()
@@ -730,23 +730,23 @@ public class PluginInterface
                 {
                     if (advert.slotId.Contains(slot))
                     {
-                        if (!allowNullImage && (UnityEngine.Object) advert.image == (UnityEngine.Object) null)
+                        if (!allowNullImage && advert.image == null)
                         {
-                            Debug.Log((object) ("AVHouseAdManager: AVHouseAd slot found for id '" + slot +
-                                                "' but no image has downloaded yet."));
-                            return (AVHouseAd) null;
+                            Debug.Log("AVHouseAdManager: AVHouseAd slot found for id '" + slot +
+                                                "' but no image has downloaded yet.");
+                            return null;
                         }
                         return advert;
                     }
                 }
-                Debug.Log((object) ("AVHouseManager: Failed to find a matching AVHouseAd slot for Id '" + slot + "'."));
+                Debug.Log("AVHouseManager: Failed to find a matching AVHouseAd slot for Id '" + slot + "'.");
             }
-            return (AVHouseAd) null;
+            return null;
         }
 
         private IEnumerator DownloadImageForAdvert(AVHouseAd advert)
         {
-            if (this.m_IsDownloadingImage || !advert.active || (UnityEngine.Object) advert.image != (UnityEngine.Object) null)
+            if (this.m_IsDownloadingImage || !advert.active || advert.image != null)
                 yield break;
             this.m_IsDownloadingImage = true;
             string name = advert.slotId + advert.updateTime + ".png";
@@ -756,8 +756,8 @@ public class PluginInterface
             path = Path.Combine(this.cachePath, name);
             advert.image = this.GetLocalImage(path);
 
-            if ((UnityEngine.Object) advert.image == (UnityEngine.Object) null)
-                yield return (object) this.StartCoroutine(this.DownloadImageToAdvert(advert, path));
+            if (advert.image == null)
+                yield return this.StartCoroutine(this.DownloadImageToAdvert(advert, path));
             this.m_IsDownloadingImage = false;
         }
 
@@ -768,25 +768,25 @@ public class PluginInterface
                 byte[] data = File.ReadAllBytes(path);
                 Texture2D texture2D = new Texture2D(1, 1, TextureFormat.ARGB32, false);
                 texture2D.LoadImage(data);
-                if (((UnityEngine.Object) texture2D != (UnityEngine.Object) null) && texture2D.width > 20 &&
+                if (texture2D != null && texture2D.width > 20 &&
                     texture2D.height > 20)
                 {
                     return texture2D;
                 }
-                Debug.LogError((object) ("AVHouseAdManager.GetLocalImage() - Error loading image: " + path));
+                Debug.LogError("AVHouseAdManager.GetLocalImage() - Error loading image: " + path);
             }
 
-            return (Texture2D) null;
+            return null;
         }
 
         private IEnumerator DownloadImageToAdvert(AVHouseAd advert, string savePath)
         {
             WWW wwwImage = new WWW(advert.imageURL);
-            yield return (object) wwwImage;
+            yield return wwwImage;
 
             if (wwwImage.error != null)
             {
-                Debug.LogError((object) ("Image Download error: " + wwwImage.error));
+                Debug.LogError("Image Download error: " + wwwImage.error);
 
             }
             else
@@ -796,7 +796,7 @@ public class PluginInterface
                 advert.image = credit;
                 Directory.CreateDirectory(this.cachePath);
                 FileStream fileStream = new FileStream(savePath, FileMode.Create);
-                BinaryWriter binaryWriter = new BinaryWriter((Stream) fileStream);
+                BinaryWriter binaryWriter = new BinaryWriter(fileStream);
                 binaryWriter.Write(advert.image.EncodeToPNG());
                 binaryWriter.Close();
                 fileStream.Close();
@@ -804,7 +804,7 @@ public class PluginInterface
             }
 
             wwwImage.Dispose();
-            wwwImage = (WWW) null;
+            wwwImage = null;
             GC.Collect();
         }
 
@@ -813,17 +813,17 @@ public class PluginInterface
             if (!this.m_IsDownloadingNewXML)
             {
                 this.m_IsDownloadingNewXML = true;
-                yield return (object) new WaitForSeconds(2f);
-                Debug.Log((object)("HouseAdUrls.GetUrlForCurrentPlatform() = " + HouseAdUrls.GetUrlForCurrentPlatform()));
-                yield return (object) this.StartCoroutine(this.DownloadXML(HouseAdUrls.GetUrlForCurrentPlatform() + "/true"));
-                Debug.Log((object)("XML = " + this.m_XmlSrc));
+                yield return new WaitForSeconds(2f);
+                Debug.Log("HouseAdUrls.GetUrlForCurrentPlatform() = " + HouseAdUrls.GetUrlForCurrentPlatform());
+                yield return this.StartCoroutine(this.DownloadXML(HouseAdUrls.GetUrlForCurrentPlatform() + "/true"));
+                Debug.Log("XML = " + this.m_XmlSrc);
                 if (this.m_XmlSrc != string.Empty)
                 {
                     this.ParseXmlFile();
                 }
                 else
                 {
-                    Debug.LogError((object)("Advert XML source was empty! From link: " + HouseAdUrls.GetUrlForCurrentPlatform() + "/true"));
+                    Debug.LogError("Advert XML source was empty! From link: " + HouseAdUrls.GetUrlForCurrentPlatform() + "/true");
                 }
 
                 if (this.m_AdSlots != null)
@@ -845,7 +845,7 @@ public class PluginInterface
         private void ParseXmlFile()
         {
             StringReader input = new StringReader(this.m_XmlSrc);
-            XmlReader reader = XmlReader.Create((TextReader) input);
+            XmlReader reader = XmlReader.Create(input);
             while (reader.Read())
             {
                 if (reader.NodeType == XmlNodeType.Element)
@@ -916,18 +916,18 @@ public class PluginInterface
             if (xmlURL != string.Empty && xmlURL != "/true")
             {
                 WWW wwwXml = new WWW(xmlURL);
-                yield return (object) wwwXml;
+                yield return wwwXml;
 
                 if (wwwXml.error != null)
                 {
-                    Debug.LogError((object)("Xml Download Error(" + xmlURL + "): " + wwwXml.error));
+                    Debug.LogError("Xml Download Error(" + xmlURL + "): " + wwwXml.error);
                 }
                 else
                 {
                     this.m_XmlSrc = System.Text.Encoding.UTF8.GetString(wwwXml.bytes, 0, wwwXml.bytes.Length);
                     PlayerPrefs.SetString("TimeOfLastAdvertUpdate", DateTime.Now.ToString());
                     PlayerPrefs.Save();
-                    Debug.Log((object) ("AVHouseAdManager xml = " + this.m_XmlSrc));
+                    Debug.Log("AVHouseAdManager xml = " + this.m_XmlSrc);
                     PlayerPrefs.SetString("HOUSEADXML", this.m_XmlSrc);
                     Directory.CreateDirectory(this.cachePath);
                     File.WriteAllText(this.xmlCacheFilePath, this.m_XmlSrc);
@@ -936,7 +936,7 @@ public class PluginInterface
             }
             else
             {
-                Debug.LogError((object) "AVHouseAdManager: Xml download string was empty");
+                Debug.LogError("AVHouseAdManager: Xml download string was empty");
             }
         }
 
@@ -1248,7 +1248,7 @@ public class PluginInterface
             var gameServiceClass = new AndroidJavaClass("com.torriro.unityplugins.notifications.NotificationManager");
             
             
-            this.nativeManager = gameServiceClass.CallStatic<AndroidJavaObject>("getInstance", (AndroidJavaObject) currentActivity);
+            this.nativeManager = gameServiceClass.CallStatic<AndroidJavaObject>("getInstance", currentActivity);
         }
 
         public override void CancelNotifications()
