@@ -46,7 +46,7 @@ public class PluginInterface
         string[] splitPath = path.Split(splitChars);
         
         JToken key = mKeys;
-        for (int a = 0; a < splitPath.Length; a++) key = key[splitPath[a]];
+        for (int i = 0; i < splitPath.Length; i++) key = key[splitPath[i]];
         
         return key.Value<string>();
     }
@@ -59,9 +59,9 @@ public class PluginInterface
         string[] splitPath = path.Split(splitChars);
 
         JToken key = mKeys;
-        for (int a = 0; a < splitPath.Length; a++)
+        for (int i = 0; i < splitPath.Length; i++)
         {
-            key = key[splitPath[a]];
+            key = key[splitPath[i]];
             Debug.Log(key);
         }
         return (JArray)key;
@@ -75,9 +75,8 @@ public class PluginInterface
     private static void LoadKeys()
     {
         TextAsset keysFile = (TextAsset) Resources.Load("Keys",typeof(TextAsset));
-        string s = keysFile.text;
 		
-        mKeys = Newtonsoft.Json.Linq.JToken.Parse(s);			
+        mKeys = Newtonsoft.Json.Linq.JToken.Parse(keysFile.text);			
         Debug.Log(mKeys);
     }
 
@@ -287,10 +286,10 @@ public class PluginInterface
         private void Awake()
         {
             Debug.Log("AV admob awake");
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaClass androidJavaClass1 = new AndroidJavaClass("com.torriro.unityplugins.admob.AdMobManager");
-            this.adMobJava = androidJavaClass1.CallStatic<AndroidJavaObject>("getInstance", new AndroidJavaObject[1]
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaClass adMobClass = new AndroidJavaClass("com.torriro.unityplugins.admob.AdMobManager");
+            this.adMobJava = adMobClass.CallStatic<AndroidJavaObject>("getInstance", new AndroidJavaObject[1]
       {
         currentActivity
       });
@@ -554,8 +553,8 @@ public class PluginInterface
             Debug.Log("AV google analytics awake");
             var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             var currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-            var googleAnalaticsClass = new AndroidJavaClass("com.torriro.unityplugins.googleanalytics.GoogleAnalyticsManager");
-            this.googleAnalyticsJava = googleAnalaticsClass.CallStatic<AndroidJavaObject>("getInstance", currentActivity, PluginInterface.GetKey("GoogleAnalytics/AndroidAnalyticsKey"));
+            var googleAnalyticsClass = new AndroidJavaClass("com.torriro.unityplugins.googleanalytics.GoogleAnalyticsManager");
+            this.googleAnalyticsJava = googleAnalyticsClass.CallStatic<AndroidJavaObject>("getInstance", currentActivity, PluginInterface.GetKey("GoogleAnalytics/AndroidAnalyticsKey"));
         }
 
         public override void LogEvent(string category, string action, string opt_label, long opt_value)
@@ -632,8 +631,7 @@ public class PluginInterface
             {
                 AVHouseAd ad = this.m_AdvertList[i];
                 string name = ad.slotId + ad.updateTime + ".png";
-                string path = string.Empty;
-                path = Path.Combine(this.cachePath, name);
+                string path = Path.Combine(this.cachePath, name);
                 ad.image = this.GetLocalImage(path);
 
                 this.AdvertImageDownloaded(ad.slotId);
@@ -646,7 +644,7 @@ public class PluginInterface
             if (lastUpdateTimestamp == string.Empty) return true;
             if (this.m_XmlSrc == null) return true;
             DateTime time = DateTime.Parse(lastUpdateTimestamp);
-            if ((DateTime.Now - time).TotalMinutes >= 60) return true;
+            if ((DateTime.Now - time).TotalMinutes >= MINUTES_BEFORE_XML_REFRESH) return true;
             return false;
         }
 
@@ -679,11 +677,11 @@ public class PluginInterface
             if (this.m_AdSlots == null) this.m_AdSlots = new List<AVHouseAdSlot>();
             if (this.m_AdSlots != null)
             {
-                foreach (AVHouseAdSlot avHouseAdSlot2 in this.m_AdSlots)
+                foreach (AVHouseAdSlot existingSlot in this.m_AdSlots)
                 {
-                    if (avHouseAdSlot2.Name == slot)
+                    if (existingSlot.Name == slot)
                     {
-                        return avHouseAdSlot2;
+                        return existingSlot;
                     }
                 }
 
@@ -750,10 +748,9 @@ public class PluginInterface
                 yield break;
             this.m_IsDownloadingImage = true;
             string name = advert.slotId + advert.updateTime + ".png";
-            string path = string.Empty;
 
             if (this.cachePath == null) this.cachePath = Path.Combine(Application.persistentDataPath, "HouseAds/");
-            path = Path.Combine(this.cachePath, name);
+            string path = Path.Combine(this.cachePath, name);
             advert.image = this.GetLocalImage(path);
 
             if (advert.image == null)
@@ -791,9 +788,9 @@ public class PluginInterface
             }
             else
             {
-                Texture2D credit = new Texture2D(0, 0, TextureFormat.ARGB32, false);
-                wwwImage.LoadImageIntoTexture(credit);
-                advert.image = credit;
+                Texture2D texture = new Texture2D(0, 0, TextureFormat.ARGB32, false);
+                wwwImage.LoadImageIntoTexture(texture);
+                advert.image = texture;
                 Directory.CreateDirectory(this.cachePath);
                 FileStream fileStream = new FileStream(savePath, FileMode.Create);
                 BinaryWriter binaryWriter = new BinaryWriter(fileStream);
@@ -852,8 +849,7 @@ public class PluginInterface
                 {
                     if (reader.Name == "container")
                     {
-                        string attribute = reader.GetAttribute("slotid");
-                        if (attribute == "showingHouseAds")
+                        if (reader.GetAttribute("slotid") == "showingHouseAds")
                         {
                         }
                     }
@@ -861,14 +857,14 @@ public class PluginInterface
                     if (reader.Name == "ad")
                     {
                         AVHouseAd currentNode = this.GetAdFromCurrentNode(reader);
-                        bool flag = false;
+                        bool alreadyListed = false;
                         if (this.m_AdvertList == null)
                             this.m_AdvertList = new List<AVHouseAd>();
                         for (int index = 0; index < this.m_AdvertList.Count; ++index)
                         {
                             if (this.m_AdvertList[index].slotId == currentNode.slotId)
                             {
-                                flag = true;
+                                alreadyListed = true;
                                 if (this.m_AdvertList[index].updateTime != currentNode.updateTime)
                                 {
                                     this.m_AdvertList[index] = currentNode;
@@ -877,7 +873,7 @@ public class PluginInterface
                             }
                         }
 
-                        if (!flag)
+                        if (!alreadyListed)
                             this.m_AdvertList.Add(currentNode);
                     }
                 }
@@ -1245,10 +1241,10 @@ public class PluginInterface
             Debug.Log("AV game services awake");
             var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             var currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-            var gameServiceClass = new AndroidJavaClass("com.torriro.unityplugins.notifications.NotificationManager");
+            var notificationClass = new AndroidJavaClass("com.torriro.unityplugins.notifications.NotificationManager");
             
             
-            this.nativeManager = gameServiceClass.CallStatic<AndroidJavaObject>("getInstance", currentActivity);
+            this.nativeManager = notificationClass.CallStatic<AndroidJavaObject>("getInstance", currentActivity);
         }
 
         public override void CancelNotifications()
@@ -1345,9 +1341,9 @@ public class PluginInterface
             return UnityEngine.Advertisements.Advertisement.IsReady(placementID);
         }
 
-        public void VideoComplete(UnityEngine.Advertisements.ShowResult zoneId)
+        public void VideoComplete(UnityEngine.Advertisements.ShowResult result)
         {
-            if (zoneId == UnityEngine.Advertisements.ShowResult.Finished && this.OnVideoWatched != null)
+            if (result == UnityEngine.Advertisements.ShowResult.Finished && this.OnVideoWatched != null)
                 this.OnVideoWatched(this.m_lastZone);
         }
 
