@@ -883,23 +883,21 @@ public class PluginInterface
         private AVHouseAd GetAdFromCurrentNode(XmlReader reader)
         {
             AVHouseAd avHouseAd = new AVHouseAd();
-            string attribute1 = reader.GetAttribute("updatetime");
-            if (!string.IsNullOrEmpty(attribute1))
-                avHouseAd.updateTime = int.Parse(attribute1);
+            string updateTime = reader.GetAttribute("updatetime");
+            if (!string.IsNullOrEmpty(updateTime))
+                avHouseAd.updateTime = int.Parse(updateTime);
             avHouseAd.slotId = reader.GetAttribute("slotid");
             avHouseAd.adURL = reader.GetAttribute("adurl");
             avHouseAd.imageURL = reader.GetAttribute("imgurl");
-            string attribute2 = reader.GetAttribute("hd");
-            if (attribute2 == "true")
+            if (reader.GetAttribute("hd") == "true")
                 avHouseAd.HD = true;
-            string attribute3 = reader.GetAttribute("x");
-            if (!string.IsNullOrEmpty(attribute3))
-                avHouseAd.x = float.Parse(attribute3, System.Globalization.CultureInfo.InvariantCulture);
-            string attribute4 = reader.GetAttribute("y");
-            if (!string.IsNullOrEmpty(attribute4))
-                avHouseAd.y = float.Parse(attribute4, System.Globalization.CultureInfo.InvariantCulture);
-            string attribute5 = reader.GetAttribute("active");
-            if (attribute5 == "1")
+            string x = reader.GetAttribute("x");
+            if (!string.IsNullOrEmpty(x))
+                avHouseAd.x = float.Parse(x, System.Globalization.CultureInfo.InvariantCulture);
+            string y = reader.GetAttribute("y");
+            if (!string.IsNullOrEmpty(y))
+                avHouseAd.y = float.Parse(y, System.Globalization.CultureInfo.InvariantCulture);
+            if (reader.GetAttribute("active") == "1")
             {
                 avHouseAd.active = true;
             }
