@@ -141,6 +141,6 @@ public class AVAdColonyManager : MonoBehaviour
 
 	public bool VideoAvailable()
 	{
-		return !(rewardedVideo == null);
+		return rewardedVideo != null;
 	}
 }
