@@ -120,8 +120,6 @@ public abstract class Vehicle : MonoBehaviour
 		deathTime = 0;
 		hasExploded = false;
 
-		var group = gameObject.GetComponent<MeshRenderer>();
-
 		Renderer[] r = GetComponentsInChildren<Renderer>();
 	    for (int i = 0; i < r.Length; i++)
 	    {
@@ -191,7 +189,7 @@ public abstract class Vehicle : MonoBehaviour
 
     protected bool ShouldExplode()
     {
-        return Physics.CheckSphere(transform.position, 6, 16384);
+        return Physics.CheckSphere(transform.position, 6, GameLayers.PlayerCollisionMask);
     }
 
     protected void Explode(Vector3 playerLocation)
@@ -202,8 +200,8 @@ public abstract class Vehicle : MonoBehaviour
 		GameData.threatLevel += threatValue;
 
 		//Do explosion
-		GameObject o = FXManager.Instance.GetCarExplosion(true);
-	    o.transform.position = transform.position + new Vector3(0, boxCollider.size.y / 2, 0);
+		GameObject explosion = FXManager.Instance.GetCarExplosion(true);
+	    explosion.transform.position = transform.position + new Vector3(0, boxCollider.size.y / 2, 0);
 
 	    //This is the hoops we must jump through to get the cars to explode but not bounce away
         GetComponent<Rigidbody>().isKinematic = false;
@@ -239,13 +237,13 @@ public abstract class Vehicle : MonoBehaviour
 
 		Debug.DrawRay(start, dif, Color.green, 0.02f, false);
 
-		return Physics.Raycast(start, dif, dist, 12288);
+		return Physics.Raycast(start, dif, dist, GameLayers.VehicleCollisionMask);
 	}
 
 	protected bool IsSomethingInIntersection(RoadInfo junction)
 	{
         Debug.DrawLine(transform.position, junction.location);
-		return Physics.CheckSphere(junction.location, 2.0f , 12288);
+		return Physics.CheckSphere(junction.location, 2.0f , GameLayers.VehicleCollisionMask);
 	}
 
 	public Vector3 GetBezier(Vector3 start, Vector3 mid, Vector3 end, float perc)
@@ -260,7 +258,7 @@ public abstract class Vehicle : MonoBehaviour
 
     protected bool HostileVehicleNear()
     {
-        return Physics.CheckSphere(transform.position, 20f, 8192);
+        return Physics.CheckSphere(transform.position, 20f, GameLayers.HostileVehicleCollisionMask);
     }
 
     protected bool OnJunction()
@@ -276,7 +274,7 @@ public abstract class Vehicle : MonoBehaviour
         Vector3 direction = playerLocation - eyes;
 
         Debug.DrawRay(eyes, direction, Color.green, 0.02f, false);
-        return !Physics.Raycast(eyes, direction, distance, 256);
+        return !Physics.Raycast(eyes, direction, distance, GameLayers.BuildingCollisionMask);
     }
 
 	public void BlowUp(Vector3 position)
