@@ -27,7 +27,7 @@ public class MilitaryVehicle : Vehicle
 		this.targetingPlayer = false;
 		this.currentDirection = startDirection;
 		this.targetJunction = this.GetTargetJunction(this.currentDirection, spawnSpot, StartTile, tiles);
-		base.gameObject.layer = 13;
+		base.gameObject.layer = GameLayers.HOSTILE_VEHICLE_LAYER;
 	}
 
 	public override bool MyUpdate(List<Tile> tiles, Vector3 playerLocation, Transform playerTransform)
@@ -63,8 +63,8 @@ public class MilitaryVehicle : Vehicle
 		}
 		else if (this.targetingPlayer)
 		{
-			float magnitude = (playerLocation - base.transform.position).magnitude;
-			if (this.ranged && magnitude < this.range && (magnitude < this.range * 0.75 || !this.IsSomethingInFront(false, 4f)))
+			float distance = (playerLocation - base.transform.position).magnitude;
+			if (this.ranged && distance < this.range && (distance < this.range * 0.75 || !this.IsSomethingInFront(false, 4f)))
 			{
 				this.shotTime -= Time.deltaTime;
 				if (this.shotTime <= 0f)
@@ -75,7 +75,7 @@ public class MilitaryVehicle : Vehicle
 				if (this.canTurnOnSpot)
 				{
 					Vector3 position = base.transform.position;
-					Vector3 a = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / 3.1415927f, 0f);
+					Vector3 a = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / Mathf.PI, 0f);
 					float y = base.transform.localEulerAngles.y;
 					if (a.y - y > 180f)
 					{
@@ -97,7 +97,7 @@ public class MilitaryVehicle : Vehicle
 				if (!this.IsSomethingInFront(true, 4f))
 				{
 					Vector3 position2 = base.transform.position;
-					Vector3 a2 = new Vector3(0f, Mathf.Atan2(position2.x - playerLocation.x, position2.z - playerLocation.z) * 180f / 3.1415927f, 0f);
+					Vector3 a2 = new Vector3(0f, Mathf.Atan2(position2.x - playerLocation.x, position2.z - playerLocation.z) * 180f / Mathf.PI, 0f);
 					float y2 = base.transform.localEulerAngles.y;
 					if (a2.y - y2 > 180f)
 					{
@@ -114,24 +114,24 @@ public class MilitaryVehicle : Vehicle
 		}
 		else if (!this.turning)
 		{
-			float magnitude2 = (playerLocation - base.transform.position).magnitude;
-			bool flag = this.IsSomethingInFront(false, 4f);
-			if (this.ranged && magnitude2 < this.range)
+			float distance = (playerLocation - base.transform.position).magnitude;
+			bool blocked = this.IsSomethingInFront(false, 4f);
+			if (this.ranged && distance < this.range)
 			{
 				this.targetingPlayer = true;
-				base.gameObject.layer = 12;
+				base.gameObject.layer = GameLayers.NON_HOSTILE_VEHICLE_LAYER;
 			}
-			if (!this.ranged && magnitude2 < this.range && (this.ranged || this.CanSeePlayer(playerLocation)))
+			if (!this.ranged && distance < this.range && (this.ranged || this.CanSeePlayer(playerLocation)))
 			{
 				this.targetingPlayer = true;
-				base.gameObject.layer = 12;
+				base.gameObject.layer = GameLayers.NON_HOSTILE_VEHICLE_LAYER;
 			}
-			if (!flag)
+			if (!blocked)
 			{
 				this.stuckTime = 0f;
 				base.transform.Translate(new Vector3(0f, 0f, -this.speed * Time.deltaTime));
 				RoadInfo prevJunction = this.targetJunction;
-				bool flag2 = false;
+				bool reachedJunction = false;
 				if (this.targetJunction != null)
 				{
 					switch (this.currentDirection)
@@ -139,7 +139,7 @@ public class MilitaryVehicle : Vehicle
 					case RoadInfo.Direction.NORTH:
 						if (base.transform.position.z > this.targetJunction.location.z - 8.4f)
 						{
-							flag2 = true;
+							reachedJunction = true;
 							this.prevDirection = this.currentDirection;
 							this.currentDirection = this.targetJunction.GetNewHostileDirection(this.currentDirection, playerLocation);
 							this.targetJunction = this.GetTargetJunction(this.currentDirection, this.targetJunction, this.GetCurrentTile(tiles), tiles);
@@ -148,7 +148,7 @@ public class MilitaryVehicle : Vehicle
 					case RoadInfo.Direction.EAST:
 						if (base.transform.position.x > this.targetJunction.location.x - 8.4f)
 						{
-							flag2 = true;
+							reachedJunction = true;
 							this.prevDirection = this.currentDirection;
 							this.currentDirection = this.targetJunction.GetNewHostileDirection(this.currentDirection, playerLocation);
 							this.targetJunction = this.GetTargetJunction(this.currentDirection, this.targetJunction, this.GetCurrentTile(tiles), tiles);
@@ -157,7 +157,7 @@ public class MilitaryVehicle : Vehicle
 					case RoadInfo.Direction.SOUTH:
 						if (base.transform.position.z < this.targetJunction.location.z + 8.4f)
 						{
-							flag2 = true;
+							reachedJunction = true;
 							this.prevDirection = this.currentDirection;
 							this.currentDirection = this.targetJunction.GetNewHostileDirection(this.currentDirection, playerLocation);
 							this.targetJunction = this.GetTargetJunction(this.currentDirection, this.targetJunction, this.GetCurrentTile(tiles), tiles);
@@ -166,7 +166,7 @@ public class MilitaryVehicle : Vehicle
 					case RoadInfo.Direction.WEST:
 						if (base.transform.position.x < this.targetJunction.location.x + 8.4f)
 						{
-							flag2 = true;
+							reachedJunction = true;
 							this.prevDirection = this.currentDirection;
 							this.currentDirection = this.targetJunction.GetNewHostileDirection(this.currentDirection, playerLocation);
 							this.targetJunction = this.GetTargetJunction(this.currentDirection, this.targetJunction, this.GetCurrentTile(tiles), tiles);
@@ -174,7 +174,7 @@ public class MilitaryVehicle : Vehicle
 						break;
 					}
 				}
-				if (flag2 && this.prevDirection != this.currentDirection)
+				if (reachedJunction && this.prevDirection != this.currentDirection)
 				{
 					this.turning = true;
 					base.StartCoroutine(this.TurnCar(prevJunction));
@@ -205,7 +205,7 @@ public class MilitaryVehicle : Vehicle
 
 	private Vector3 GetTarget(Vector3 playerLocation)
 	{
-		return playerLocation + new Vector3((float)UnityEngine.Random.Range(-10, 10), 0f, (float)UnityEngine.Random.Range(-10, 10));
+		return playerLocation + new Vector3(UnityEngine.Random.Range(-10, 10), 0f, UnityEngine.Random.Range(-10, 10));
 	}
 
 	private IEnumerator TurnCar(RoadInfo prevJunction)

@@ -22,7 +22,7 @@ public class NonHostileVehicle : Vehicle
 			base.transform.localRotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
 			break;
 		}
-		base.transform.Translate(new Vector3(-4.2f, 0f, 0f));
+		base.transform.Translate(new Vector3(-CAR_WIDTH, 0f, 0f));
 		this.currentDirection = startDirection;
 		this.targetJunction = this.GetTargetJunction(this.currentDirection, spawnSpot, StartTile, tiles);
 		this.previousJunction = null;
@@ -59,7 +59,7 @@ public class NonHostileVehicle : Vehicle
 			{
 				base.transform.Translate(new Vector3(0f, 0f, -this.speed * Time.deltaTime));
 				RoadInfo prevJunction = this.targetJunction;
-				bool flag = false;
+				bool reachedJunction = false;
 				if (this.targetJunction != null)
 				{
 					switch (this.currentDirection)
@@ -67,7 +67,7 @@ public class NonHostileVehicle : Vehicle
 					case RoadInfo.Direction.NORTH:
 						if (base.transform.position.z > this.targetJunction.location.z - 8.4f)
 						{
-							flag = true;
+							reachedJunction = true;
 							this.prevDirection = this.currentDirection;
 							this.currentDirection = this.targetJunction.GetNewDirection(this.currentDirection);
 							this.targetJunction = this.GetTargetJunction(this.currentDirection, this.targetJunction, this.GetCurrentTile(tiles), tiles);
@@ -76,7 +76,7 @@ public class NonHostileVehicle : Vehicle
 					case RoadInfo.Direction.EAST:
 						if (base.transform.position.x > this.targetJunction.location.x - 8.4f)
 						{
-							flag = true;
+							reachedJunction = true;
 							this.prevDirection = this.currentDirection;
 							this.currentDirection = this.targetJunction.GetNewDirection(this.currentDirection);
 							this.targetJunction = this.GetTargetJunction(this.currentDirection, this.targetJunction, this.GetCurrentTile(tiles), tiles);
@@ -85,7 +85,7 @@ public class NonHostileVehicle : Vehicle
 					case RoadInfo.Direction.SOUTH:
 						if (base.transform.position.z < this.targetJunction.location.z + 8.4f)
 						{
-							flag = true;
+							reachedJunction = true;
 							this.prevDirection = this.currentDirection;
 							this.currentDirection = this.targetJunction.GetNewDirection(this.currentDirection);
 							this.targetJunction = this.GetTargetJunction(this.currentDirection, this.targetJunction, this.GetCurrentTile(tiles), tiles);
@@ -94,7 +94,7 @@ public class NonHostileVehicle : Vehicle
 					case RoadInfo.Direction.WEST:
 						if (base.transform.position.x < this.targetJunction.location.x + 8.4f)
 						{
-							flag = true;
+							reachedJunction = true;
 							this.prevDirection = this.currentDirection;
 							this.currentDirection = this.targetJunction.GetNewDirection(this.currentDirection);
 							this.targetJunction = this.GetTargetJunction(this.currentDirection, this.targetJunction, this.GetCurrentTile(tiles), tiles);
@@ -102,7 +102,7 @@ public class NonHostileVehicle : Vehicle
 						break;
 					}
 				}
-				if (flag && this.prevDirection != this.currentDirection)
+				if (reachedJunction && this.prevDirection != this.currentDirection)
 				{
 					this.turning = true;
 					base.StartCoroutine(this.TurnCar(prevJunction));
@@ -127,22 +127,22 @@ public class NonHostileVehicle : Vehicle
 			if (this.prevDirection == RoadInfo.Direction.EAST)
 			{
 				giveWay = true;
-				midPoint = prevJunction.location + new Vector3(0f, 0f, -4.2f);
+				midPoint = prevJunction.location + new Vector3(0f, 0f, -CAR_WIDTH);
 				useMidPoint = true;
 			}
 			break;
 		case RoadInfo.Direction.EAST:
-			targetPos = prevJunction.location + new Vector3(8.4f, 0f, -4.2f);
+			targetPos = prevJunction.location + new Vector3(8.4f, 0f, -CAR_WIDTH);
 			targetRotation = new Vector3(0f, 270f, 0f);
 			if (this.prevDirection == RoadInfo.Direction.SOUTH)
 			{
 				giveWay = true;
-				midPoint = prevJunction.location + new Vector3(-4.2f, 0f, 0f);
+				midPoint = prevJunction.location + new Vector3(-CAR_WIDTH, 0f, 0f);
 				useMidPoint = true;
 			}
 			break;
 		case RoadInfo.Direction.SOUTH:
-			targetPos = prevJunction.location + new Vector3(-4.2f, 0f, -8.4f);
+			targetPos = prevJunction.location + new Vector3(-CAR_WIDTH, 0f, -8.4f);
 			targetRotation = new Vector3(0f, 0f, 0f);
 			if (this.prevDirection == RoadInfo.Direction.WEST)
 			{
