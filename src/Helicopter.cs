@@ -13,7 +13,7 @@ public class Helicopter : Vehicle
 	{
 		location.y = 20f;
 		base.transform.position = location;
-		Vector3 localEulerAngles = new Vector3(0f, Mathf.Atan2(location.x - playerLocation.x, location.z - playerLocation.z) * 180f / 3.1415927f, 0f);
+		Vector3 localEulerAngles = new Vector3(0f, Mathf.Atan2(location.x - playerLocation.x, location.z - playerLocation.z) * 180f / Mathf.PI, 0f);
 		base.transform.localRotation = Quaternion.Euler(localEulerAngles);
 	}
 
@@ -34,7 +34,7 @@ public class Helicopter : Vehicle
 
 	private Vector3 GetTarget(Vector3 playerLocation)
 	{
-		return playerLocation + new Vector3((float)UnityEngine.Random.Range(-10, 10), 0f, (float)UnityEngine.Random.Range(-10, 10));
+		return playerLocation + new Vector3(UnityEngine.Random.Range(-10, 10), 0f, UnityEngine.Random.Range(-10, 10));
 	}
 
 	public override bool MyUpdate(List<Tile> tiles, Vector3 playerLocation, Transform playerTransform)
@@ -47,8 +47,8 @@ public class Helicopter : Vehicle
 			{
 				this.Explode(playerLocation);
 			}
-			float magnitude = (playerLocation - base.transform.position).magnitude;
-			if (magnitude < this.range)
+			float distance = (playerLocation - base.transform.position).magnitude;
+			if (distance < this.range)
 			{
 				if (!this.IsSomethingToLeft())
 				{
@@ -64,23 +64,23 @@ public class Helicopter : Vehicle
 			}
 			else
 			{
-				bool flag = false;
-				bool flag2 = this.IsSomethingInFrontLeft();
-				bool flag3 = this.IsSomethingInFrontRight();
+				bool moveForward = false;
+				bool blockedFrontLeft = this.IsSomethingInFrontLeft();
+				bool blockedFrontRight = this.IsSomethingInFrontRight();
 				if (this.IsSomethingInFront(false, 10f))
 				{
-					if (flag2 && !flag3)
+					if (blockedFrontLeft && !blockedFrontRight)
 					{
 						base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, base.transform.localEulerAngles + new Vector3(0f, 8f, 0f), Time.deltaTime * this.turnSpeed));
 					}
-					else if (flag3 && !flag2)
+					else if (blockedFrontRight && !blockedFrontLeft)
 					{
 						base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, base.transform.localEulerAngles - new Vector3(0f, 8f, 0f), Time.deltaTime * this.turnSpeed));
 					}
-					else if (flag2 && flag3)
+					else if (blockedFrontLeft && blockedFrontRight)
 					{
 						Vector3 position = base.transform.position;
-						Vector3 a = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / 3.1415927f, 0f);
+						Vector3 a = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / Mathf.PI, 0f);
 						a.y *= -1f;
 						float y = base.transform.localEulerAngles.y;
 						if (a.y - y > 180f)
@@ -96,13 +96,13 @@ public class Helicopter : Vehicle
 				}
 				else
 				{
-					flag = true;
-					if (!flag2 && !flag3)
+					moveForward = true;
+					if (!blockedFrontLeft && !blockedFrontRight)
 					{
 						this.RotateTowardsPlayer(playerLocation);
 					}
 				}
-				if (flag)
+				if (moveForward)
 				{
 					base.transform.Translate(new Vector3(0f, 0f, -this.speed * Time.deltaTime));
 				}
@@ -114,7 +114,7 @@ public class Helicopter : Vehicle
 	private void RotateTowardsPlayer(Vector3 playerLocation)
 	{
 		Vector3 position = base.transform.position;
-		Vector3 a = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / 3.1415927f, 0f);
+		Vector3 a = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / Mathf.PI, 0f);
 		float y = base.transform.localEulerAngles.y;
 		if (a.y - y > 180f)
 		{

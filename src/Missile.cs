@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Missile : FXControl {
 
-	private float m_Speed;	
+	private float flightTime;	
 	Vector3 startPoint;
 	Vector3 midPoint;
 	Vector3 endPoint;
@@ -37,14 +37,14 @@ public class Missile : FXControl {
 	}
 	public void MyUpdate()
 	{
-		time += Time.deltaTime / m_Speed;
+		time += Time.deltaTime / flightTime;
         transform.position = GetBezier(startPoint, midPoint, endPoint, time);        
 	}
 
 	public override bool IsFinished () {
 
-		if(Physics.CheckSphere(transform.position, 3f, 1<<8)){
-			Collider[] buildings = Physics.OverlapSphere(transform.position, 3f, 1<<8);
+		if(Physics.CheckSphere(transform.position, 3f, GameLayers.BuildingCollisionMask)){
+			Collider[] buildings = Physics.OverlapSphere(transform.position, 3f, GameLayers.BuildingCollisionMask);
 			for (int i = 0; i < buildings.Length; ++i)
 			{
 				BuildingPiece building = buildings[i].transform.parent.gameObject.GetComponent<BuildingPiece>();			
@@ -54,7 +54,7 @@ public class Missile : FXControl {
 			}
 			return true;
 		}
-		else if(Physics.CheckSphere(transform.position, 3f, 1<<14)){
+		else if(Physics.CheckSphere(transform.position, 3f, GameLayers.PlayerCollisionMask)){
 			GameData.playerHealth -= damage;
 			GameData.lastCollisionPosition = transform.position;
 			return true;
@@ -78,7 +78,7 @@ public class Missile : FXControl {
 
 		midPoint = ((startPoint + endPoint) / 2) + new Vector3(0, 35, 0);
 		float length = (startPoint - endPoint).magnitude;
-		m_Speed = length / speed;
+		flightTime = length / speed;
 
 	}
 
