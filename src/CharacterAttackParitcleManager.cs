@@ -103,10 +103,10 @@ public class CharacterAttackParitcleManager : MonoBehaviour
 	public void PlayDemonAttack()
 	{
 		// A fresh instance is made for each call, and DemonFire destroys it once it lands.
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.demonFire);
-		gameObject.transform.position = this.demonEmmiter.transform.position;
+		GameObject fire = UnityEngine.Object.Instantiate<GameObject>(this.demonFire);
+		fire.transform.position = this.demonEmmiter.transform.position;
 		// Copying this character's rotation aims the fire, since DemonFire moves along its own
 		// local axes.
-		gameObject.transform.rotation = base.transform.rotation;
+		fire.transform.rotation = base.transform.rotation;
 	}
 }

@@ -519,10 +519,10 @@ public class FXManager : MonoBehaviour
             float damper = 1.0f - Mathf.Clamp(4.0f * percentComplete - 3.0f, 0.0f, 1.0f);
  
             var x = originalCamPos.x + ((Random.value * 2.0f - 1.0f) * (magnitude * damper));
-            var y = originalCamPos.z + ((Random.value * 2.0f - 1.0f) * (magnitude * damper));
+            var z = originalCamPos.z + ((Random.value * 2.0f - 1.0f) * (magnitude * damper));
  
             
-            gameCamera.transform.localPosition = new Vector3(x, originalCamPos.y, y);
+            gameCamera.transform.localPosition = new Vector3(x, originalCamPos.y, z);
            
             yield return new WaitForEndOfFrame();
         }

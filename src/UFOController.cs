@@ -14,9 +14,9 @@ public class UFOController : MonoBehaviour
 		else
 		{
 			base.transform.localRotation = Quaternion.Euler(0f, -base.transform.parent.localEulerAngles.y, 0f);
-			float num = Mathf.Cos(-0.017453292f * base.transform.parent.localEulerAngles.y) * 20f;
-			float num2 = Mathf.Sin(-0.017453292f * base.transform.parent.localEulerAngles.y) * 20f;
-			this.tilter.transform.localRotation = Quaternion.Euler(num, 0f, num2);
+			float tiltX = Mathf.Cos(-Mathf.Deg2Rad * base.transform.parent.localEulerAngles.y) * 20f;
+			float tiltZ = Mathf.Sin(-Mathf.Deg2Rad * base.transform.parent.localEulerAngles.y) * 20f;
+			this.tilter.transform.localRotation = Quaternion.Euler(tiltX, 0f, tiltZ);
 			if (GameData.inRampage)
 			{
 				this.saucer.transform.Rotate(0f, Time.deltaTime * 360f, 0f);
@@ -25,7 +25,7 @@ public class UFOController : MonoBehaviour
 			{
 				this.saucer.transform.Rotate(0f, Time.deltaTime * 180f, 0f);
 			}
-			this.beam.transform.localRotation = Quaternion.Euler(-num, 0f, -num2);
+			this.beam.transform.localRotation = Quaternion.Euler(-tiltX, 0f, -tiltZ);
 		}
 	}
 
