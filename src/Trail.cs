@@ -15,8 +15,8 @@ public class Trail
 		this.width = wid;
 		this.m = material;
 		this.trail = new GameObject("Trail");
-		this.filter = (this.trail.AddComponent(typeof(MeshFilter)) as MeshFilter);
-		this.render = (this.trail.AddComponent(typeof(MeshRenderer)) as MeshRenderer);
+		this.filter = this.trail.AddComponent<MeshFilter>();
+		this.render = this.trail.AddComponent<MeshRenderer>();
 		this.mesh = new Mesh();
 		this.render.material = this.m;
 		this.filter.mesh = this.mesh;
@@ -69,11 +69,11 @@ public class Trail
 					this.prevPos = this.par.position;
 				}
 				this.rough = this.maxRough;
-				bool flag = this.verts.Count % 4 != 0;
-				this.verts.AddLast(this.prevPos + (float)((!flag) ? 1 : -1) * this.par.right * this.width / 2f);
-				this.verts.AddLast(this.prevPos + (float)((!flag) ? -1 : 1) * this.par.right * this.width / 2f);
-				this.verts.AddLast(this.par.position + (float)((!flag) ? -1 : 1) * this.par.right * this.width / 2f);
-				this.verts.AddLast(this.par.position + (float)((!flag) ? 1 : -1) * this.par.right * this.width / 2f);
+				bool flipped = this.verts.Count % 4 != 0;
+				this.verts.AddLast(this.prevPos + ((!flipped) ? 1 : -1) * this.par.right * this.width / 2f);
+				this.verts.AddLast(this.prevPos + ((!flipped) ? -1 : 1) * this.par.right * this.width / 2f);
+				this.verts.AddLast(this.par.position + ((!flipped) ? -1 : 1) * this.par.right * this.width / 2f);
+				this.verts.AddLast(this.par.position + ((!flipped) ? 1 : -1) * this.par.right * this.width / 2f);
 				this.prevPos = this.par.position;
 				if (this.softSource)
 				{
@@ -95,7 +95,7 @@ public class Trail
 					this.cols.AddLast(Color.clear);
 					this.cols.AddLast(Color.clear);
 				}
-				if (!flag)
+				if (!flipped)
 				{
 					this.uvs.AddLast(new Vector2(1f, 0f));
 					this.uvs.AddLast(new Vector2(0f, 0f));
@@ -113,15 +113,15 @@ public class Trail
 				{
 					return;
 				}
-				int num = this.verts.Count;
-				this.tris.AddLast(num - 4);
-				this.tris.AddLast(num - 3);
-				this.tris.AddLast(num - 2);
-				this.tris.AddLast(num - 4);
-				this.tris.AddLast(num - 2);
-				this.tris.AddLast(num - 1);
-				Vector3[] array = new Vector3[num];
-				Vector2[] array2 = new Vector2[num];
+				int vertexCount = this.verts.Count;
+				this.tris.AddLast(vertexCount - 4);
+				this.tris.AddLast(vertexCount - 3);
+				this.tris.AddLast(vertexCount - 2);
+				this.tris.AddLast(vertexCount - 4);
+				this.tris.AddLast(vertexCount - 2);
+				this.tris.AddLast(vertexCount - 1);
+				Vector3[] array = new Vector3[vertexCount];
+				Vector2[] array2 = new Vector2[vertexCount];
 				int[] array3 = new int[this.tris.Count];
 				this.verts.CopyTo(array, 0);
 				this.uvs.CopyTo(array2, 0);
@@ -137,21 +137,21 @@ public class Trail
 		{
 			return;
 		}
-		bool flag2 = false;
+		bool fading = false;
 		LinkedListNode<Color> linkedListNode = this.cols.First;
 		do
 		{
 			if (linkedListNode.Value.a > 0f)
 			{
 				Color value = linkedListNode.Value;
-				flag2 = true;
+				fading = true;
 				value.a -= Mathf.Min(Time.deltaTime / this.decay, value.a);
 				linkedListNode.Value = value;
 			}
 			linkedListNode = linkedListNode.Next;
 		}
 		while (linkedListNode != null);
-		if (!flag2 && this.finished)
+		if (!fading && this.finished)
 		{
 			this.Dead = true;
 		}
