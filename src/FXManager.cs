@@ -312,28 +312,28 @@ public class FXManager : MonoBehaviour
 	{
 		if(spentPumpkin.Count > 0){
 			int index = Random.Range(0, spentPumpkin.Count);
-			Pumpkin coin = spentPumpkin[index];
-			coin.gameObject.SetActive(true);
+			Pumpkin pumpkin = spentPumpkin[index];
+			pumpkin.gameObject.SetActive(true);
 			spentPumpkin.RemoveAt(index);
-			coin.Collected = false;
-			activePumpkin.Add(coin);
-			return coin;
+			pumpkin.Collected = false;
+			activePumpkin.Add(pumpkin);
+			return pumpkin;
 		}
 		else{
 			GameObject go = (GameObject)Instantiate(pumpkinPrefab);			
 			go.transform.parent = transform;
-			Pumpkin coin = go.GetComponent<Pumpkin>();
-			coin.Collected = false;
-			activePumpkin.Add(coin);			
-			return coin;
+			Pumpkin pumpkin = go.GetComponent<Pumpkin>();
+			pumpkin.Collected = false;
+			activePumpkin.Add(pumpkin);			
+			return pumpkin;
 		}		
 	}
 
-	public void RecyclePumpkin(Pumpkin coin)
+	public void RecyclePumpkin(Pumpkin pumpkin)
 	{
-		coin.gameObject.SetActive(false);
-		spentPumpkin.Add(coin);
-		activePumpkin.Remove(coin);	
+		pumpkin.gameObject.SetActive(false);
+		spentPumpkin.Add(pumpkin);
+		activePumpkin.Remove(pumpkin);	
 	}
 
 
