@@ -120,51 +120,50 @@ public class Trail
 				this.tris.AddLast(vertexCount - 4);
 				this.tris.AddLast(vertexCount - 2);
 				this.tris.AddLast(vertexCount - 1);
-				Vector3[] array = new Vector3[vertexCount];
-				Vector2[] array2 = new Vector2[vertexCount];
-				int[] array3 = new int[this.tris.Count];
-				this.verts.CopyTo(array, 0);
-				this.uvs.CopyTo(array2, 0);
-				this.tris.CopyTo(array3, 0);
-				this.mesh.vertices = array;
-				this.mesh.triangles = array3;
-				this.mesh.uv = array2;
+				Vector3[] vertices = new Vector3[vertexCount];
+				Vector2[] uv = new Vector2[vertexCount];
+				int[] triangles = new int[this.tris.Count];
+				this.verts.CopyTo(vertices, 0);
+				this.uvs.CopyTo(uv, 0);
+				this.tris.CopyTo(triangles, 0);
+				this.mesh.vertices = vertices;
+				this.mesh.triangles = triangles;
+				this.mesh.uv = uv;
 				this.mesh.RecalculateBounds();
 			}
 		}
-		int count = this.cols.Count;
-		if (count == 0)
+		if (this.cols.Count == 0)
 		{
 			return;
 		}
 		bool fading = false;
-		LinkedListNode<Color> linkedListNode = this.cols.First;
+		LinkedListNode<Color> node = this.cols.First;
 		do
 		{
-			if (linkedListNode.Value.a > 0f)
+			if (node.Value.a > 0f)
 			{
-				Color value = linkedListNode.Value;
+				Color value = node.Value;
 				fading = true;
 				value.a -= Mathf.Min(Time.deltaTime / this.decay, value.a);
-				linkedListNode.Value = value;
+				node.Value = value;
 			}
-			linkedListNode = linkedListNode.Next;
+			node = node.Next;
 		}
-		while (linkedListNode != null);
+		while (node != null);
 		if (!fading && this.finished)
 		{
 			this.Dead = true;
 		}
 		else
 		{
-			Color[] array4 = new Color[this.mesh.vertices.Length];
-			float num2 = 1f;
-			for (int i = array4.Length - 1; i >= 0; i--)
+			Color[] colors = new Color[this.mesh.vertices.Length];
+			float alpha = 1f;
+			for (int i = colors.Length - 1; i >= 0; i--)
 			{
-				num2 -= 0.005f;
-				array4[i] = new Color(1f, 1f, 1f, num2);
+				alpha -= 0.005f;
+				colors[i] = new Color(1f, 1f, 1f, alpha);
 			}
-			this.mesh.colors = array4;
+			this.mesh.colors = colors;
 		}
 	}
 
