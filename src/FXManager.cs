@@ -59,7 +59,7 @@ public class FXManager : MonoBehaviour
 
 		// car explosion
 		for(int i=0; i<5; i++){
-			GameObject go = (GameObject)Instantiate(carExplosionPrefab);
+			GameObject go = Instantiate(carExplosionPrefab);
 			go.SetActive(false);
 			go.transform.parent = transform;
 			FXControl fx = go.AddComponent<FXControl>();
@@ -68,7 +68,7 @@ public class FXManager : MonoBehaviour
 
 		// attack particles
 		for(int i=0; i<5; i++){
-			GameObject go = (GameObject)Instantiate(attackParticlesPrefab);
+			GameObject go = Instantiate(attackParticlesPrefab);
 			go.SetActive(false);
 			go.transform.parent = transform;
 			FXControl fx = go.AddComponent<FXControl>();			
@@ -77,7 +77,7 @@ public class FXManager : MonoBehaviour
 
 		// missile explosion
 		for(int i=0; i<5; i++){
-			GameObject go = (GameObject)Instantiate(missileExplosionPrefab);
+			GameObject go = Instantiate(missileExplosionPrefab);
 			go.SetActive(false);
 			go.transform.parent = transform;
 			FXControl fx = go.AddComponent<FXControl>();			
@@ -86,7 +86,7 @@ public class FXManager : MonoBehaviour
 
 		// falling building
 		for(int i=0; i<2; i++){
-			GameObject go = (GameObject)Instantiate(fallingBuildingPrefab);
+			GameObject go = Instantiate(fallingBuildingPrefab);
 			go.SetActive(false);
 			go.transform.parent = transform;
 			FallingBuildingParticle fx = go.GetComponent<FallingBuildingParticle>();			
@@ -95,7 +95,7 @@ public class FXManager : MonoBehaviour
 
 		// money
 		for(int i=0; i<20; i++){
-			GameObject go = (GameObject)Instantiate(moneyPrefab);
+			GameObject go = Instantiate(moneyPrefab);
 			go.SetActive(false);
 			go.transform.parent = transform;
 			Coin fx = go.GetComponent<Coin>();			
@@ -104,7 +104,7 @@ public class FXManager : MonoBehaviour
 
 		// big explosion
 		for(int i=0; i<2; i++){
-			GameObject go = (GameObject)Instantiate(bigExplosionPrefab);
+			GameObject go = Instantiate(bigExplosionPrefab);
 			go.SetActive(false);
 			go.transform.parent = transform;
 			FXControl fx = go.AddComponent<FXControl>();
@@ -114,7 +114,7 @@ public class FXManager : MonoBehaviour
 		// rubble		
 		for(int j=0; j<rubblePrefab.Length; j++){
 			for(int i=0; i<10; i++){
-				GameObject go = (GameObject)Instantiate(rubblePrefab[j]);
+				GameObject go = Instantiate(rubblePrefab[j]);
 				go.SetActive(false);
 				go.transform.parent = transform;	
 				spentRubble.Add(go);
@@ -123,7 +123,7 @@ public class FXManager : MonoBehaviour
 
 		// fountain
 		for(int i=0; i<5; i++){
-			GameObject go = (GameObject)Instantiate(fountainPrefab);
+			GameObject go = Instantiate(fountainPrefab);
 			go.SetActive(false);
 			go.transform.parent = transform;
 			spentFountains.Add(go);
@@ -299,7 +299,7 @@ public class FXManager : MonoBehaviour
 			return coin;
 		}
 		else{
-			GameObject go = (GameObject)Instantiate(moneyPrefab);			
+			GameObject go = Instantiate(moneyPrefab);			
 			go.transform.parent = transform;
 			Coin coin = go.GetComponent<Coin>();
 			coin.Collected = false;
@@ -320,7 +320,7 @@ public class FXManager : MonoBehaviour
 			return pumpkin;
 		}
 		else{
-			GameObject go = (GameObject)Instantiate(pumpkinPrefab);			
+			GameObject go = Instantiate(pumpkinPrefab);			
 			go.transform.parent = transform;
 			Pumpkin pumpkin = go.GetComponent<Pumpkin>();
 			pumpkin.Collected = false;
@@ -355,7 +355,7 @@ public class FXManager : MonoBehaviour
 			return rubble.gameObject;
 		}
 		else{
-			GameObject go = (GameObject)Instantiate(rubblePrefab[Random.Range(0, rubblePrefab.Length)]);			
+			GameObject go = Instantiate(rubblePrefab[Random.Range(0, rubblePrefab.Length)]);			
 			go.transform.parent = transform;
 			activeRubble.Add(go);			
 			return go;
@@ -373,7 +373,7 @@ public class FXManager : MonoBehaviour
 			return fountain.gameObject;
 		}
 		else{
-			GameObject go = (GameObject)Instantiate(fountainPrefab);			
+			GameObject go = Instantiate(fountainPrefab);			
 			go.transform.parent = transform;
 			activeFountains.Add(go);			
 			return go;
@@ -391,7 +391,7 @@ public class FXManager : MonoBehaviour
 			return particle.gameObject;
 		}
 		else{
-			GameObject go = (GameObject)Instantiate(attackParticlesPrefab);			
+			GameObject go = Instantiate(attackParticlesPrefab);			
 			go.GetComponent<RandomAudioClipOnAwake>().enabled = withSound;			
 			go.transform.parent = transform;
 			FXControl particle = go.AddComponent<FXControl>();
@@ -411,7 +411,7 @@ public class FXManager : MonoBehaviour
 			return particle.gameObject;
 		}
 		else{
-			GameObject go = (GameObject)Instantiate(carExplosionPrefab);
+			GameObject go = Instantiate(carExplosionPrefab);
 			go.transform.parent = transform;
 			FXControl particle = go.AddComponent<FXControl>();
 			go.gameObject.GetComponent<AudioClipOnAwake>().enabled = withSound;
@@ -430,7 +430,7 @@ public class FXManager : MonoBehaviour
 			return particle.gameObject;
 		}
 		else{
-			GameObject go = (GameObject)Instantiate(missileExplosionPrefab);
+			GameObject go = Instantiate(missileExplosionPrefab);
 			go.transform.parent = transform;
 			FXControl particle = go.AddComponent<FXControl>();
 			activeMissileExplosions.Add(particle);
@@ -450,7 +450,7 @@ public class FXManager : MonoBehaviour
 			return missile;
 		}
 		else{
-			GameObject go = (GameObject)Instantiate(missilePrefab);
+			GameObject go = Instantiate(missilePrefab);
 			go.transform.parent = transform;
 			Missile missile = go.AddComponent<Missile>();
 			activeMissiles.Add(missile);
@@ -468,7 +468,7 @@ public class FXManager : MonoBehaviour
 			return particle;
 		}
 		else{
-			GameObject go = (GameObject)Instantiate(fallingBuildingPrefab);
+			GameObject go = Instantiate(fallingBuildingPrefab);
 			go.transform.parent = transform;
 			FallingBuildingParticle particle = go.GetComponent<FallingBuildingParticle>();
 			activeFallingBuildings.Add(particle);			
@@ -486,7 +486,7 @@ public class FXManager : MonoBehaviour
 			return particle.gameObject;
 		}
 		else{
-			GameObject go = (GameObject)Instantiate(bigExplosionPrefab);
+			GameObject go = Instantiate(bigExplosionPrefab);
 			
 			go.transform.parent = transform;
 			FXControl particle = go.AddComponent<FXControl>();
