@@ -80,18 +80,18 @@ public class Helicopter : Vehicle
 					else if (blockedFrontLeft && blockedFrontRight)
 					{
 						Vector3 position = base.transform.position;
-						Vector3 a = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / Mathf.PI, 0f);
-						a.y *= -1f;
-						float y = base.transform.localEulerAngles.y;
-						if (a.y - y > 180f)
+						Vector3 targetRotation = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / Mathf.PI, 0f);
+						targetRotation.y *= -1f;
+						float rotationY = base.transform.localEulerAngles.y;
+						if (targetRotation.y - rotationY > 180f)
 						{
-							a.y -= 360f;
+							targetRotation.y -= 360f;
 						}
-						if (a.y - y < -180f)
+						if (targetRotation.y - rotationY < -180f)
 						{
-							a.y += 360f;
+							targetRotation.y += 360f;
 						}
-						base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, a, Time.deltaTime * this.turnSpeed));
+						base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, targetRotation, Time.deltaTime * this.turnSpeed));
 					}
 				}
 				else
@@ -114,17 +114,17 @@ public class Helicopter : Vehicle
 	private void RotateTowardsPlayer(Vector3 playerLocation)
 	{
 		Vector3 position = base.transform.position;
-		Vector3 a = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / Mathf.PI, 0f);
-		float y = base.transform.localEulerAngles.y;
-		if (a.y - y > 180f)
+		Vector3 targetRotation = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / Mathf.PI, 0f);
+		float rotationY = base.transform.localEulerAngles.y;
+		if (targetRotation.y - rotationY > 180f)
 		{
-			a.y -= 360f;
+			targetRotation.y -= 360f;
 		}
-		if (a.y - y < -180f)
+		if (targetRotation.y - rotationY < -180f)
 		{
-			a.y += 360f;
+			targetRotation.y += 360f;
 		}
-		base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, a, Time.deltaTime * this.turnSpeed));
+		base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, targetRotation, Time.deltaTime * this.turnSpeed));
 	}
 
 	public GameObject rotor;

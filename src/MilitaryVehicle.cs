@@ -75,17 +75,17 @@ public class MilitaryVehicle : Vehicle
 				if (this.canTurnOnSpot)
 				{
 					Vector3 position = base.transform.position;
-					Vector3 a = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / Mathf.PI, 0f);
-					float y = base.transform.localEulerAngles.y;
-					if (a.y - y > 180f)
+					Vector3 targetRotation = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / Mathf.PI, 0f);
+					float rotationY = base.transform.localEulerAngles.y;
+					if (targetRotation.y - rotationY > 180f)
 					{
-						a.y -= 360f;
+						targetRotation.y -= 360f;
 					}
-					if (a.y - y < -180f)
+					if (targetRotation.y - rotationY < -180f)
 					{
-						a.y += 360f;
+						targetRotation.y += 360f;
 					}
-					base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, a, Time.deltaTime * this.turnSpeed));
+					base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, targetRotation, Time.deltaTime * this.turnSpeed));
 				}
 			}
 			else
@@ -96,18 +96,18 @@ public class MilitaryVehicle : Vehicle
 				}
 				if (!this.IsSomethingInFront(true, 4f))
 				{
-					Vector3 position2 = base.transform.position;
-					Vector3 a2 = new Vector3(0f, Mathf.Atan2(position2.x - playerLocation.x, position2.z - playerLocation.z) * 180f / Mathf.PI, 0f);
-					float y2 = base.transform.localEulerAngles.y;
-					if (a2.y - y2 > 180f)
+					Vector3 position = base.transform.position;
+					Vector3 targetRotation = new Vector3(0f, Mathf.Atan2(position.x - playerLocation.x, position.z - playerLocation.z) * 180f / Mathf.PI, 0f);
+					float rotationY = base.transform.localEulerAngles.y;
+					if (targetRotation.y - rotationY > 180f)
 					{
-						a2.y -= 360f;
+						targetRotation.y -= 360f;
 					}
-					if (a2.y - y2 < -180f)
+					if (targetRotation.y - rotationY < -180f)
 					{
-						a2.y += 360f;
+						targetRotation.y += 360f;
 					}
-					base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, a2, Time.deltaTime * this.turnSpeed));
+					base.transform.localRotation = Quaternion.Euler(Vector3.Lerp(base.transform.localEulerAngles, targetRotation, Time.deltaTime * this.turnSpeed));
 					base.transform.Translate(new Vector3(0f, 0f, -this.currentSpeed * Time.deltaTime));
 				}
 			}
