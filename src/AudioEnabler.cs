@@ -13,7 +13,6 @@ public class AudioEnabler : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
 		AudioManager.Instance.UnMuteAllGameSounds();
-		yield break;
 	}
 
 	private void Start()

@@ -318,6 +318,5 @@ public class GameController : MonoBehaviour
 		this.NewspaperCamera.SetActive(true);
 		yield return new WaitForEndOfFrame();
 		this.screenShotCamera.SetActive(false);
-		yield break;
 	}
 }

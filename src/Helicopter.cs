@@ -29,7 +29,6 @@ public class Helicopter : Vehicle
 	{
 		yield return new WaitForSeconds(0.1f);
 		m.Play();
-		yield break;
 	}
 
 	private Vector3 GetTarget(Vector3 playerLocation)

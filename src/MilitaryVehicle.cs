@@ -200,7 +200,6 @@ public class MilitaryVehicle : Vehicle
 	{
 		yield return new WaitForSeconds(0.1f);
 		m.Play();
-		yield break;
 	}
 
 	private Vector3 GetTarget(Vector3 playerLocation)
@@ -278,7 +277,6 @@ public class MilitaryVehicle : Vehicle
 			yield return new WaitForEndOfFrame();
 		}
 		this.turning = false;
-		yield break;
 	}
 
 	public bool canTurnOnSpot;

@@ -199,6 +199,5 @@ public class NonHostileVehicle : Vehicle
 			yield return new WaitForEndOfFrame();
 		}
 		this.turning = false;
-		yield break;
 	}
 }

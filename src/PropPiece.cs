@@ -123,7 +123,6 @@ public class PropPiece : UnityEngine.MonoBehaviour
 			}
 			base.gameObject.SetActive(false);
 		}
-		yield break;
 	}
 
 	private System.Collections.IEnumerator Abduct(UnityEngine.GameObject beamTo)
@@ -139,7 +138,6 @@ public class PropPiece : UnityEngine.MonoBehaviour
 		args.Add("isLocal", true);
 		iTween.MoveTo(base.gameObject, args);
 		GameData.cowScore++;
-		yield break;
 	}
 
 	private System.Collections.IEnumerator Squish()
@@ -152,7 +150,6 @@ public class PropPiece : UnityEngine.MonoBehaviour
 			yield return new UnityEngine.WaitForEndOfFrame();
 		}
 		base.gameObject.transform.localScale = new UnityEngine.Vector3(base.transform.localScale.x, 0.003f, base.transform.localScale.z);
-		yield break;
 	}
 
 	public void BlowUp(UnityEngine.Vector3 position)
@@ -165,7 +162,6 @@ public class PropPiece : UnityEngine.MonoBehaviour
 	{
 		yield return new UnityEngine.WaitForSeconds(distance / 100f);
 		this.Attack(true, null);
-		yield break;
 	}
 
 	private void DestroyNearbyItems()
